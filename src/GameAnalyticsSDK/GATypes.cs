@@ -1,0 +1,37 @@
+namespace GameAnalyticsSDK
+{
+	/// <summary>
+	/// In each of these enums Undefined is 0, the value of an unset field.
+	/// </summary>
+	public enum GAErrorSeverity
+	{
+		Undefined,
+		Debug,
+		Info,
+		Warning,
+		Error,
+		Critical
+	}
+
+	public enum GAGender
+	{
+		Undefined,
+		male,
+		female
+	}
+
+	public enum GAProgressionStatus
+	{
+		Undefined,
+		Start,
+		Complete,
+		Fail
+	}
+
+	public enum GAResourceFlowType
+	{
+		Undefined,
+		Source,
+		Sink
+	}
+}
