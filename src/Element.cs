@@ -222,7 +222,7 @@ public class Element : MonoBehaviour {
 
 
 
-    public void Boost(int dir){
+    public void Boost(int dir = 1){
         if(!can_boost)
             return;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SA.Common.Data;
 using SA.Common.Pattern;
 
 /// <summary>

@@ -72,3 +72,16 @@ public enum Pos
 	_y,
 	_z
 }
+
+/// <summary>
+/// Clip indexes of Audio_Manager's sounds.
+/// </summary>
+public static class Audio_types
+{
+	public const int click = 0;
+}
+
+public static class Audio_ID
+{
+	public const int WHOOSH_01 = 1;
+}

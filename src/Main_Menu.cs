@@ -6,9 +6,7 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 using UnityEngine.EventSystems;
-using SA.iOS.StoreKit;
 using SA.Common.Pattern;
-using GoogleMobileAds.Api;
 using UnityEngine.Advertisements;
 public class Main_Menu: MonoBehaviour {
 

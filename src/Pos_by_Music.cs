@@ -1,11 +1,5 @@
 using UnityEngine;
 
-public enum Pos
-{
-    _x,
-    _y,
-    _z
-};
 /// <summary>
 /// Moves one local axis away from its start position by the band level times height. The other two
 /// axes keep whatever values they currently have.

@@ -1,0 +1,130 @@
+// The host's side of the player: Boot registers the two scene builders and loads scene 0, and
+// Command runs one typed command (wait, click, choose, press, move, release, tap, screen, show).
+using System;
+using System.Globalization;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Player
+    {
+        /// <summary>Starts the game as a fresh process does: saved data from prefs, music under storage.</summary>
+        public static void Boot(string prefs, string storage, int seed)
+        {
+            Engine.Boot(prefs, seed);
+            Device.StorageRoot = storage;
+            Engine.RegisterScene(0, Scene0.Build);
+            Engine.RegisterScene(1, Scene1.Build);
+            Engine.LoadSceneNow(0);
+        }
+
+        static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+        public static void Command(string line)
+        {
+            int hash = line.IndexOf('#');
+            string[] w = (hash >= 0 ? line.Substring(0, hash) : line).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0) return;
+            try
+            {
+                switch (w[0])
+                {
+                    case "wait": Engine.Run(F(w[1])); break;
+                    case "click": Click(w[1]); break;
+                    case "choose":
+                        var d = Find<Dropdown>(w[1]);
+                        if (d != null) d.value = int.Parse(w[2]);
+                        Engine.Frame();
+                        break;
+                    case "press": Pointer.Press(F(w[1]), F(w[2])); Engine.Frame(); break;
+                    case "move": Pointer.Move(F(w[1]), F(w[2])); Engine.Frame(); break;
+                    case "release": Pointer.Release(); Engine.Frame(); break;
+                    case "tap":
+                        Pointer.Press(F(w[1]), F(w[2])); Engine.Frame();
+                        Pointer.Release(); Engine.Frame();
+                        break;
+                    case "screen": Screen(); break;
+                    case "show": Show(w[1]); break;
+                    default: Engine.Print($"error: unknown command {w[0]}"); break;
+                }
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+            {
+                Engine.Print($"error: bad arguments: {line.Trim()}");
+            }
+        }
+
+        /// <summary>The active component of type T on the object named name (or a path), else an error line.</summary>
+        static T Find<T>(string name) where T : Component
+        {
+            string[] parts = name.Split('/');
+            T found = Engine.Live<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && PathMatches(c.transform, parts));
+            if (found == null) Engine.Print($"error: no active {typeof(T).Name} named {name}");
+            return found;
+        }
+
+        static bool PathMatches(Transform t, string[] parts)
+        {
+            for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+                if (t == null || t.name != parts[i]) return false;
+            return true;
+        }
+
+        static void Click(string name)
+        {
+            string[] parts = name.Split('/');
+            var button = Engine.Live<Button>().FirstOrDefault(c => c.gameObject.activeInHierarchy && PathMatches(c.transform, parts));
+            var toggle = Engine.Live<Toggle>().FirstOrDefault(c => c.gameObject.activeInHierarchy && PathMatches(c.transform, parts));
+            if (button != null)
+            {
+                if (!button.interactable) Engine.Print($"error: {name} is not interactable");
+                else button.onClick.Invoke();
+            }
+            else if (toggle != null)
+            {
+                if (!toggle.interactable) Engine.Print($"error: {name} is not interactable");
+                else toggle.isOn = !toggle.isOn;
+            }
+            else Engine.Print($"error: no active Button or Toggle named {name}");
+            Engine.Frame();
+        }
+
+        static string V(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.##},{1:0.##},{2:0.##})", v.x, v.y, v.z);
+        static string C(Color c) => string.Format(CultureInfo.InvariantCulture, "({0:0.###},{1:0.###},{2:0.###},{3:0.###})", c.r, c.g, c.b, c.a);
+
+        /// <summary>What a player sees: the texts, and in the game the pieces and the collectors.</summary>
+        static void Screen()
+        {
+            foreach (Text t in Engine.Live<Text>().Where(t => t.enabled && t.gameObject.activeInHierarchy))
+                Engine.Print($"text {t.name}: {t.text}");
+            if (Engine.ActiveScene != 1) return;
+            Camera cam = Camera.main;
+            foreach (Element e in Engine.Live<Element>().Where(e => e.gameObject.activeInHierarchy))
+            {
+                Vector3 p = cam.WorldToScreenPoint(e.transform.position);
+                Engine.Print(string.Format(CultureInfo.InvariantCulture, "piece {0} {1} {2:0} {3:0}", e.name, e._color, p.x, p.y));
+            }
+            foreach (Matcher m in Engine.Live<Matcher>())
+                Engine.Print($"collector {m._type} {m.column_index}");
+        }
+
+        static void Show(string name)
+        {
+            GameObject g = Engine.SceneObjects().FirstOrDefault(o => PathMatches(o.transform, name.Split('/')));
+            if (g == null) { Engine.Print($"error: no object named {name}"); return; }
+            Transform t = g.transform;
+            Engine.Print($"{name} active={g.activeInHierarchy} position={V(t.position)} scale={V(t.localScale)} euler={V(t.eulerAngles)}");
+            var r = g.GetComponent<Renderer>();
+            if (r != null) Engine.Print($"  renderer enabled={r.enabled} color={C(r.sharedMaterial != null ? r.sharedMaterial.color : Color.white)}" + (r.sharedMaterial != null ? " " + Art.Describe(r.sharedMaterial) : ""));
+            var s = g.GetComponent<SpriteRenderer>();
+            if (s != null) Engine.Print($"  sprite color={C(s.color)}");
+            var gr = g.GetComponent<Graphic>();
+            if (gr != null) Engine.Print($"  graphic enabled={gr.enabled} color={C(gr.color)}");
+            var tx = g.GetComponent<Text>();
+            if (tx != null) Engine.Print($"  text: {tx.text}");
+        }
+    }
+}
