@@ -21,39 +21,48 @@ namespace Host
             Engine.LoadSceneNow(0);
         }
 
-        static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+        sealed class BadArguments : Exception { }
+
+        static string[] words;
+        static string A(int i) => i < words.Length ? words[i] : throw new BadArguments();
+        static float F(int i) => float.TryParse(A(i), NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : throw new BadArguments();
 
         public static void Command(string line)
         {
             int hash = line.IndexOf('#');
-            string[] w = (hash >= 0 ? line.Substring(0, hash) : line).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            string[] w = words = (hash >= 0 ? line.Substring(0, hash) : line).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (w.Length == 0) return;
             try
             {
                 switch (w[0])
                 {
-                    case "wait": Engine.Run(F(w[1])); break;
-                    case "click": Click(w[1]); break;
+                    case "wait": Engine.Run(F(1)); break;
+                    case "click": Click(A(1)); break;
                     case "choose":
-                        var d = Find<Dropdown>(w[1]);
-                        if (d != null) d.value = int.Parse(w[2]);
+                        var d = Find<Dropdown>(A(1));
+                        if (d != null) d.value = (int)F(2);
                         Engine.Frame();
                         break;
-                    case "press": Pointer.Press(F(w[1]), F(w[2])); Engine.Frame(); break;
-                    case "move": Pointer.Move(F(w[1]), F(w[2])); Engine.Frame(); break;
+                    case "press": Pointer.Press(F(1), F(2)); Engine.Frame(); break;
+                    case "move": Pointer.Move(F(1), F(2)); Engine.Frame(); break;
                     case "release": Pointer.Release(); Engine.Frame(); break;
                     case "tap":
-                        Pointer.Press(F(w[1]), F(w[2])); Engine.Frame();
+                        Pointer.Press(F(1), F(2)); Engine.Frame();
                         Pointer.Release(); Engine.Frame();
                         break;
                     case "screen": Screen(); break;
-                    case "show": Show(w[1]); break;
+                    case "show": Show(A(1)); break;
                     default: Engine.Print($"error: unknown command {w[0]}"); break;
                 }
             }
-            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+            catch (BadArguments)
             {
                 Engine.Print($"error: bad arguments: {line.Trim()}");
+            }
+            catch (Exception e)
+            {
+                // An exception inside a listener is logged and the player goes on, as in Unity.
+                Engine.LogException(e);
             }
         }
 

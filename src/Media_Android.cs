@@ -129,7 +129,7 @@ public class Media_Android : MonoBehaviour
     private void Remove()
     {
         // Moves the marker out before items are destroyed so it is not destroyed with them.
-        selection.SetParent(selection.parent.parent);
+        selection.SetParent(content);
         for (int i = 0; i < items.Count; i++)
         {
             Destroy(items[i].gameObject);

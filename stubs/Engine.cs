@@ -301,7 +301,8 @@ namespace StandIn
             return true;
         }
 
-        static void LogException(Exception e)
+        /// <summary>Logs an exception thrown inside a script, as the player does, and keeps it for the tests.</summary>
+        public static void LogException(Exception e)
         {
             Errors.Add(e.ToString());
             Print($"Exception: {e.GetType().Name}: {e.Message}{Environment.NewLine}{e.StackTrace}");

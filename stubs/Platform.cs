@@ -159,11 +159,11 @@ namespace StandIn
         public static string StorageRoot = "storage";
         public static NetworkReachability Reachable = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage Language = SystemLanguage.English;
-        public static string PackageName = "com.jalrotra.Neogen";
+        public static string PackageName = "com.demo.game";
 
         /// <summary>
         /// StorageRoot/emulated/0, as on Android: the activity's files folder lies inside it, and the folder
-        /// name "0" is where Media_Android's TrimEnd of "Android/data/com.jalrotra.Neogen/files" stops.
+        /// name "0" is where Media_Android's TrimEnd of its "Android/data/<package>/files" characters stops.
         /// </summary>
         public static string ExternalStorage => Path.GetFullPath(Path.Combine(StorageRoot, "emulated", "0"));
 
