@@ -30,14 +30,14 @@ namespace Host
             Kit.Add<Alpha_By_Music>(halo, "mode", Mode.B, "alpha", 0.2f, "height", 0.7f, "min", 0f, "max", 100f);
 
             // Materials driven by the bands: a glow value, the ambient light, a fixed tint and a slow pulse.
-            Kit.Add<MProperty_by_Music>(Mesh("MProperty_by_Music", root, new Vector3(-3, -4, 0), "mat"),
-                "mat", Mat("MProperty_by_Music"), "property", "_Glow", "mode", Mode.B, "coeff", 2f);
-            Kit.Add<light_dance>(Mesh("light_dance", root, new Vector3(3, -4, 0), "light_mat"),
-                "light_mat", Mat("light_dance"), "mode", Mode.M, "coeff", 3f, "min", 0.02f, "max", 100f);
-            Kit.Add<Mat_Color_Anim>(Mesh("Mat_Color_Anim", root, new Vector3(-3, 4, 0), "mat"),
-                "mat", Mat("Mat_Color_Anim"), "property", "_TintColor", "color", new Color(0.9f, 0.2f, 0.8f, 1f), "ready", true);
-            Kit.Add<Mat_color_fade>(Mesh("Mat_color_fade", root, new Vector3(3, 4, 0), "mat"),
-                "mat", Mat("Mat_color_fade"), "param", "_AmbientPower", "from", 0f, "to", 1f, "duration", 1f);
+            GameObject glow = Mesh("MProperty_by_Music", root, new Vector3(-3, -4, 0), "mat");
+            Kit.Add<MProperty_by_Music>(glow, "mat", Shared(glow), "property", "_Glow", "mode", Mode.B, "coeff", 2f);
+            GameObject dance = Mesh("light_dance", root, new Vector3(3, -4, 0), "light_mat");
+            Kit.Add<light_dance>(dance, "light_mat", Shared(dance), "mode", Mode.M, "coeff", 3f, "min", 0.02f, "max", 100f);
+            GameObject tint = Mesh("Mat_Color_Anim", root, new Vector3(-3, 4, 0), "mat");
+            Kit.Add<Mat_Color_Anim>(tint, "mat", Shared(tint), "property", "_TintColor", "color", new Color(0.9f, 0.2f, 0.8f, 1f), "ready", true);
+            GameObject pulse = Mesh("Mat_color_fade", root, new Vector3(3, 4, 0), "mat");
+            Kit.Add<Mat_color_fade>(pulse, "mat", Shared(pulse), "param", "_AmbientPower", "from", 0f, "to", 1f, "duration", 1f);
 
             // Loudness switches two lamps between their lit and dark colour through one shared material.
             GameObject colorizer = Kit.Obj("Colorizer", root, new Vector3(0, -8, 0));
@@ -104,22 +104,22 @@ namespace Host
         /// <summary>Scene 1: the game backgrounds' reactive decor and the game-side helpers.</summary>
         public static void Game(Transform parent)
         {
-            Transform root = Kit.Obj("Scenery", parent, new Vector3(0, -30, 0)).transform;
+            Transform root = Kit.Obj("Scenery", parent, new Vector3(0, 6, 0)).transform;
 
             // A staircase of tiles pushed by loudness; a lamp and an arm that flash on the beat; two
             // discs that swap sizes on the bass.
-            GameObject steps = Kit.Obj("Tile_Step", root, new Vector3(-12, 0, 0));
+            GameObject steps = Kit.Obj("Tile_Step", root, new Vector3(-14, 0, -8));
             List<Transform> stairs = new List<Transform>();
-            for (int i = 0; i < 5; i++) stairs.Add(Mesh("tile_s_" + i, steps.transform, new Vector3(0, i * 1.2f, 0), "tile").transform);
-            Kit.Add<Tile_Step>(steps, "pos", Pos._z, "mode", Mode.V, "_timer", 0.05f, "tile_s", stairs,
-                "max_height", 3f, "height", 0.02f, "delta", 0.5f, "min", 1f, "max", 10000f);
-            Kit.Add<lighter>(Mesh("lighter", root, new Vector3(12, 0, 0)), "coeff_color", 2f, "coeff_scale", 1f, "max", 100f,
+            for (int i = 0; i < 5; i++) stairs.Add(Mesh("tile_s_" + i, steps.transform, new Vector3(i * 1.2f, 0, 0), "tile").transform);
+            Kit.Add<Tile_Step>(steps, "pos", Pos._z, "mode", Mode.B, "_timer", 0.05f, "tile_s", stairs,
+                "max_height", 3f, "height", 4f, "delta", 0.5f, "min", 0.02f, "max", 100f);
+            Kit.Add<lighter>(Mesh("lighter", root, new Vector3(12, 0, -8)), "coeff_color", 2f, "coeff_scale", 1f, "max", 100f,
                 "min_scale", 0.5f, "min", 0f, "mode", Mode.B, "enabled_color", Color.white, "disabled_color", Color.black, "to_scale", 1f);
-            GameObject arm = Mesh("arms", root, new Vector3(12, 6, 0));
+            GameObject arm = Mesh("arms", root, new Vector3(12, 0, 0));
             arm.transform.localEulerAngles = new Vector3(90, 0, 0);
-            Kit.Add<arms>(arm, "mode", Mode.V, "max", 100f, "min", 1f, "coeff", 0.01f,
+            Kit.Add<arms>(arm, "mode", Mode.B, "max", 100f, "min", 0.5f, "coeff", 1f,
                 "light_rend", Mesh("light_rend", arm.transform, Vector3.zero, "light").GetComponent<Renderer>(), "ready_delay", 0.3f);
-            GameObject sc = Kit.Obj("scaler", root, new Vector3(-12, 8, 0));
+            GameObject sc = Kit.Obj("scaler", root, new Vector3(-12, 0, 8));
             Transform a = Mesh("trans_a", sc.transform, new Vector3(-1, 0, 0)).transform, b = Mesh("trans_b", sc.transform, new Vector3(1, 0, 0)).transform;
             b.localScale = Vector3.one * 2f;
             Kit.Add<scaler>(sc, "trans_a", a, "trans_b", b, "mode", Mode.B, "min", 0.1f, "ready_delay", 0.4f, "max", 100f);
@@ -127,7 +127,7 @@ namespace Host
             // The camera zone slides into place over a row of impulse tiles (layer 12) and kicks the
             // ones it holds up with the loudness; its border marker (layer 1, 2D) passes the rig and
             // border triggers on the way.
-            GameObject row = Kit.Obj("impulse_tiles", root, new Vector3(0, -8, 0));
+            GameObject row = Kit.Obj("impulse_tiles", root, new Vector3(0, 0, -14));
             for (int i = 0; i < 21; i++)
             {
                 GameObject t = Mesh("Tile_Impulse_" + i, row.transform, new Vector3(i - 10, 0, 0));
@@ -158,47 +158,50 @@ namespace Host
             Mesh("l", rig.transform, Vector3.zero);
             GameObject gen = Kit.Obj("Rig_Generator", root, new Vector3(0, 0, 6));
             Rig_Generator rg = Kit.Add<Rig_Generator>(gen, "parent", Kit.Obj("parent", gen.transform).transform, "interval", 0.3f,
-                "offset", (eye + fwd * 80f).z, "mode", Mode.V, "min", 60f, "max", 100f, "coeff", 0.003f, "rigger_prefab", rig);
-            GameObject rt = Kit.Obj("rig_trigger", row.transform, new Vector3(-8, 0, 0));
+                "offset", (eye + fwd * 80f).z, "mode", Mode.B, "min", 0.8f, "max", 100f, "coeff", 0.003f, "rigger_prefab", rig);
+            GameObject rt = Kit.Obj("rig_trigger", row.transform, new Vector3(0, 0, 0));
             Kit.Add<BoxCollider2D>(rt, "isTrigger", true, "size", new Vector2(1, 3));
             Kit.Add<rig_trigger>(rt, "rig_gen", rg);
             GameObject bt = Kit.Obj("border_trigger", row.transform, new Vector3(-4, 0, 0));
             Kit.Add<BoxCollider2D>(bt, "isTrigger", true, "size", new Vector2(1, 3));
-            Kit.Add<border_trigger>(bt, "target", Kit.Obj("target", root, new Vector3(0, -4, 0)).transform, "destination", 2f,
+            Kit.Add<border_trigger>(bt, "target", Kit.Obj("target", root, new Vector3(0, 0, -18)).transform, "destination", 2f,
                 "bg", Engine.Live<Back_Manager>().FirstOrDefault());
 
             // Movers sent across the sky by the manager; the running particles follow the board speed.
             GameObject mover = Kit.Prefab(Kit.Obj("mover_pref"));
             Mesh("body", mover.transform, Vector3.zero);
             Kit.Add<Mover>(mover, "pos", Pos._x);
-            Kit.Add<Mover_Manager>(Kit.Obj("Mover_Manager", root, new Vector3(0, 12, 0)), "coeff", 0.003f, "max", 100f,
-                "delay_step", 1f, "delay_globall", 10f, "duration", 10f, "speed", 4f, "mode", Mode.V, "min", 0.1f,
+            Kit.Add<Mover_Manager>(Kit.Obj("Mover_Manager", root, new Vector3(-14, 0, 12)), "coeff", 0.003f, "max", 100f,
+                "delay_step", 1f, "delay_globall", 10f, "duration", 10f, "speed", 4f, "mode", Mode.B, "min", 0.001f,
                 "world_y", -18f, "mover_pref", mover);
-            Kit.Add<Mover>(Mesh("Mover", root, new Vector3(-14, 12, 0)), "pos", Pos._x);
-            GameObject run = Kit.Obj("Running_Particles", root, new Vector3(0, 4, 0));
+            Kit.Add<Mover>(Mesh("Mover", root, new Vector3(-14, 0, 14)), "pos", Pos._x);
+            GameObject run = Kit.Obj("Running_Particles", root, new Vector3(0, 0, 14));
             ParticleSystem ps = Kit.Add<ParticleSystem>(Kit.Obj("p_sys", run.transform), "startSpeed", 30f, "emissionRate", 10f);
             Kit.Add<Running_Particles>(run, "p_sys", ps);
 
             // J25 helpers on the game side.
-            GameObject spin = Mesh("Visible_Trigger", root, new Vector3(0, 8, 0));
+            GameObject spin = Mesh("Visible_Trigger", root, new Vector3(8, 0, 14));
             free_rotate fr = Kit.Add<free_rotate>(spin, "speed", 90f, "x", 0, "y", 0, "z", 1);
             Kit.Add<Visible_Trigger>(spin, "mono_s", new MonoBehaviour[] { fr });
-            GameObject digits = Kit.Obj("sprite_text", root, new Vector3(0, 16, 0));
+            GameObject digits = Kit.Obj("sprite_text", root, new Vector3(0, 0, 18));
             GameObject digit = Kit.Prefab(Kit.Obj("pref"));
             Kit.Add<SpriteRenderer>(digit);
             Kit.Add<sprite_text>(digits, "container", Kit.Obj("container", digits.transform).transform, "centering", true,
                 "transparent", false, "_scale", true, "_color", new Vector3(1, 1, 1),
                 "numbers", Enumerable.Range(0, 10).Select(i => Art.Sprite("numbers_" + i, 1.5f, 2f)).ToArray(), "pref", digit);
-            GameObject up = Kit.Obj("Text_Up", root, new Vector3(0, 20, 0));
+            GameObject up = Kit.Obj("Text_Up", root, new Vector3(0, 0, 20));
             Kit.Add<TextMesh>(up);
             Kit.Add<Text_Up>(up, "words", new[] { "GO!", "BEAT!", "READY!" });
             GameObject fps = Kit.Obj("FPS_Canvas", null, true);
             Kit.Add<Canvas>(fps);
-            Kit.Add<FPSDisplay>(fps, "_text", UIText("_text", fps.transform), "_text_2", UIText("_text_2", fps.transform),
-                "_text_3", UIText("_text_3", fps.transform));
+            Text spare = UIText("_text_3", fps.transform);
+            spare.enabled = false;   // a spare line FPSDisplay never writes
+            Kit.Add<FPSDisplay>(fps, "_text", UIText("_text", fps.transform), "_text_2", UIText("_text_2", fps.transform), "_text_3", spare);
         }
 
         static Material Mat(string name) => Art.Material(name);
+
+        static Material Shared(GameObject g) => g.GetComponent<Renderer>().sharedMaterial;
 
         /// <summary>A 3D object with a MeshRenderer (and its own material when matName is given).</summary>
         static GameObject Mesh(string name, Transform parent, Vector3 localPosition, string matName = null)

@@ -72,7 +72,7 @@ public class Looper : MonoBehaviour {
 
 
     private void OnEnable(){
-        Reset();
+        if (_trans) Reset();
     }
 
 

@@ -59,6 +59,9 @@ public class Mover_Manager : MonoBehaviour
 		if ( timer_step > delay_step && amp * coeff > min )
 		{
 			timer_step = 0;
+			GameObject mover = Instantiate(mover_pref, new Vector3(transform.position.x, world_y, transform.position.z), Quaternion.identity);
+			mover.GetComponent<Mover>().Set_speed(speed);
+			Destroy(mover, duration);
 		}
 	}
 }
