@@ -45,6 +45,9 @@ namespace Host
             twirl.enabled = false;
             Glow_Beat glow = Kit.Add<Glow_Beat>(camGo, "mode", Mode.B, "coeff", 0.25f, "min", 0f, "max", 100f, "init_bloom", 0.5f);
             Kit.Add<Camera_shake>(camGo, "shake_size", new Vector3(0.3f, 0.3f, 0f), "time", 0.3f);
+            Kit.Add<AudioListener>(camGo);
+            // Music_Effect reads the listener's output; GetOutputData wants a power of two.
+            Kit.Add<Music_Effect>(camGo, "detail", 512);
             Animation camAnim = Anim(camGo, null, Clip("camera_speed_in", 0.6f), Clip("camera_speed_out", 1f));
             GameObject camFade = Sprite("Camera_fade_Anim", camGo.transform, new Color(0, 0, 0, 0));
             camFade.transform.localPosition = new Vector3(0, 0, 1);
@@ -270,7 +273,7 @@ namespace Host
                 Anim(d3, Clip("idle", 1f), Clip("laser_throw", 2.5f), Clip("_attention", 0.5f, WrapMode.Loop), Clip("inner_rotation", 0.8f));
                 Mesh("outer", d3.transform, Vector3.zero, Colours[i]);
                 Mesh("inner", d3.transform, Vector3.zero, Color.white);
-                GameObject laser = Mesh("laser", d3.transform, Vector3.zero, Colours[i]);
+                GameObject laser = Mesh("laser_3d", d3.transform, Vector3.zero, Colours[i]);
                 Kit.Add<BoxCollider>(laser, "isTrigger", true, "center", new Vector3(0, 0, 8f), "size", new Vector3(1.4f, 1f, 16f));
                 Kit.Add<laser_trigger>(laser);
                 GameObject trail = Kit.Obj("trail", m.transform);
@@ -335,9 +338,9 @@ namespace Host
             Kit.Add<BoxCollider>(go, "isTrigger", true, "size", new Vector3(1.4f, 2f, 1.2f));
             Animation anim = Anim(go, null, Clip("teleport_in", 0.3f), Clip("teleport_out", 0.3f));
             Color c = blue ? new Color(0.2f, 0.6f, 1f, 1f) : new Color(1f, 0.6f, 0.1f, 1f);
-            Transform inner = Mesh("inner", go.transform, Vector3.zero, c).transform;
-            Transform outer = Mesh("outer", go.transform, Vector3.zero, c).transform;
-            Transform aura = Mesh("aura", go.transform, Vector3.zero, c).transform;
+            Transform inner = Mesh("inner_tr", go.transform, Vector3.zero, c).transform;
+            Transform outer = Mesh("outer_tr", go.transform, Vector3.zero, c).transform;
+            Transform aura = Mesh("aura_tr", go.transform, Vector3.zero, c).transform;
             go.SetActive(false);
             return Kit.Add<teleport>(go, "anim", anim, "inner_tr", inner, "outer_tr", outer, "aura_tr", aura,
                 "is_blue", blue, "is_orange", !blue);
@@ -355,7 +358,7 @@ namespace Host
             Kit.Add<SpriteRenderer>(right, "sprite", Art.Sprite("wall_side", 0.5f, 2f));
             Pos_by_Music pl = Kit.Add<Pos_by_Music>(left, "pos", Pos._x, "mode", Mode.B, "height", -0.5f, "min", 0f, "max", 100f);
             Pos_by_Music pr = Kit.Add<Pos_by_Music>(right, "pos", Pos._x, "mode", Mode.B, "height", 0.5f, "min", 0f, "max", 100f);
-            GameObject blow = Kit.Obj(name + "_blow_anim");
+            GameObject blow = Kit.Obj("blow_anim");
             Animation blowAnim = Anim(blow, Clip("barrier_blow", 1f));
             go.SetActive(false);
             return Kit.Add<barrier>(go, "anim", anim, "blow_anim", blowAnim, "pos_left", pl, "pos_right", pr,

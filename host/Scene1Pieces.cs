@@ -51,7 +51,7 @@ namespace Host
             Transform downHalf = Mesh("down", d3.transform, new Vector3(0, 0, -0.25f), colour).transform;
             upHalf.GetComponent<MeshRenderer>().sharedMaterial.name = look + "_" + type + "_up";
             downHalf.GetComponent<MeshRenderer>().sharedMaterial.name = look + "_" + type + "_down";
-            GameObject blur = Kit.Obj("blur", go.transform);
+            GameObject blur = Kit.Obj("blur_sprend", go.transform);
             SpriteRenderer blurSprite = Kit.Add<SpriteRenderer>(blur, "sprite", Art.Sprite("blur", 1.2f, 1.2f),
                 "color", new Color(colour.r, colour.g, colour.b, 0.4f));
 
@@ -76,12 +76,12 @@ namespace Host
                 "can_drag", true,
                 "music_affect", true,
                 "move", true,
-                "check_finish", true,
+                "check_finish", type != Color_Type.grey && type != Color_Type.bomb,
                 "boosting", false,
                 "sliced", false,
                 "can_boost", true,
                 "affect_by_teleport", true,
-                "time_to_destroy", 1f,
+                "time_to_destroy", 0.4f,
                 "destroy_score", 1,
                 "_3D", d3,
                 "_3d_down_tr", downHalf,
@@ -96,10 +96,13 @@ namespace Host
         static GameObject TutorPiece()
         {
             GameObject go = Piece("elem_tutor", Color_Type.green, Colours[1], "tutor");
-            GameObject hint = Mesh("hint", go.transform, new Vector3(1f, 0.5f, 0), Color.white);
+            GameObject hint = Mesh("anim", go.transform, new Vector3(1f, 0.5f, 0), Color.white);
             Animation hintAnim = Anim(hint, Clip("tutor_hint", 1f, WrapMode.Loop));
             Element el = go.GetComponent<Element>();
             el.called_object = go;
+            // Kept past the 0.5 s after which Elem_Tutorial ends the tutorial, so the emptied container
+            // does not bring a second tutorial piece.
+            el.time_to_destroy = 1f;
             Kit.Add<Elem_Tutorial>(go, "el", el, "anim", hintAnim);
             return go;
         }

@@ -3,6 +3,7 @@
 // with Skin_Manager and its 15 Skin_Items, and Canvas_ANDROID_MUSIC (SceneShared). Every button here is
 // wired in code (In_Game_Menu.Start, Skin_Manager.Start, Skin_Item.Awake), so none is wired by the builder.
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Host
@@ -97,6 +98,10 @@ namespace Host
                 "video", video, "_close_music", closeMusic, "fade", fade,
                 "video_rect", videoRect, "counter_rect", counterRect);
             Kit.Set(slots, "in_menu", menu);
+            // What the scene file wired: the mode text's update fills both mode texts with the current mode.
+            var modeUpdate = new UnityEvent();
+            modeUpdate.AddListener(menu.Current_Mode_Update);
+            Kit.Add<Language_assistance>(mode.gameObject, "_text", mode, "id", "mode_title", "OnTextUpdate", modeUpdate);
             Kit.Add<Unlock_Banner>(ui, "anim", bannerAnim, "banner_tr", banner, "Mode_text", modeText, "info_text", infoText);
             over.gameObject.SetActive(false);
             return new UIParts { menu = menu, skins = skins };

@@ -334,7 +334,7 @@ public class Game_Manager : MonoBehaviour
                         if (hit.collider != null)
                         {
                             Element a = hit.collider.GetComponent<Element>();
-                            StartCoroutine(a.Slice(this));
+                            a.StartCoroutine(a.Slice(this));
                             eff_manager.ReSet_Selection_Particle(a.transform.position, new Color(a.main_color.r, a.main_color.g, a.main_color.b, 1f), true);
                             Update_SCORE(1); //Game Score +=1
                         }

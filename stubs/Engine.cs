@@ -436,7 +436,7 @@ namespace StandIn
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.DeclaringType == typeof(Transform) && (f.Name == "parentT" || f.Name == "children")) continue;
-                    bool serialized = t.Assembly == engineAssembly || (f.IsPublic && !f.IsNotSerialized) ||
+                    bool serialized = t.Assembly == engineAssembly || (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute))) ||
                         f.IsDefined(typeof(SerializeField), true);
                     if (serialized) f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
