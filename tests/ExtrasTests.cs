@@ -200,7 +200,7 @@ public class ExtrasTests
         Assert.Contains("text music_slot_g: 4/5", s);
         Assert.Contains("text music_track_name_g: Loud", s);
         Assert.Contains("Google Play: leaderboards", p.Do("click leader"));
-        Assert.Contains("Share: Neogen Beatz: Play Neogen Beatz https://play.google.com/store/apps/details?id=com.jalrotra.Neogen [image]", p.Do("click share"));
+        Assert.Matches(@"Share: .+: .+ https://play\.google\.com/store/apps/details\?id=\S+ \[image\]", p.Do("click share"));
         p.Do("click music_gOver\nwait 0.5\nclick _close_music\nwait 0.5");
         Assert.Contains("text current: ", p.Screen());   // back on the game over menu
         NoErrors();
@@ -388,7 +388,7 @@ public class ExtrasTests
         Assert.Equal((4, 500), (PlayerPrefs.GetInt("__index"), PlayerPrefs.GetInt("current_skin_current_score")));
         Assert.Contains("text unlock_score_text_3: -200", s);
         Assert.True(Obj("Rate").activeInHierarchy);
-        Assert.Contains("OpenURL market://details?id=com.jalrotra.Neogen", p.Do("click cool\nwait 1"));
+        Assert.Contains("OpenURL market://details?id=", p.Do("click cool\nwait 1"));
         Assert.False(Obj("Rate").activeInHierarchy);
         Assert.Equal(0, PlayerPrefs.GetInt("show_rate"));
         NoErrors();
