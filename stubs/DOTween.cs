@@ -92,14 +92,16 @@ namespace DG.Tweening
             running.Add(t);
         }
 
-        static bool Tick(List<Tweener> list)
+        static bool Tick(List<Tweener> list) => list == running && StepAll(list, (t, dt) => t.Step(dt));
+
+        /// <summary>Steps each tween of a runner's list by this frame's scaled time, dropping the finished ones.</summary>
+        internal static bool StepAll<T>(List<T> list, Func<T, float, bool> step)
         {
-            if (list != running) return false;
             float dt = Time.deltaTime;
-            foreach (Tweener t in list.ToArray())
+            foreach (T t in list.ToArray())
             {
                 bool keep;
-                try { keep = t.Step(dt); }
+                try { keep = step(t, dt); }
                 catch (Exception e) { keep = false; Debug.LogError(e); }   // a failing callback ends only its own tween
                 if (!keep) list.Remove(t);
             }

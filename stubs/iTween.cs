@@ -176,19 +176,7 @@ public class iTween
         return tween;
     }
 
-    static bool Tick(List<Tween> list)
-    {
-        if (list != running) return false;
-        float dt = Time.deltaTime;
-        foreach (Tween t in list.ToArray())
-        {
-            bool keep;
-            try { keep = t.Step(dt); }
-            catch (Exception e) { keep = false; Debug.LogError(e); }   // a failing callback ends only its own tween
-            if (!keep) list.Remove(t);
-        }
-        return true;
-    }
+    static bool Tick(List<Tween> list) => list == running && DG.Tweening.DOTween.StepAll(list, (t, dt) => t.Step(dt));
 
     static float Num(Hashtable args, string key, float fallback)
     {
