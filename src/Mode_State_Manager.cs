@@ -184,12 +184,12 @@ public class Mode_State_Manager : MonoBehaviour
      }
      else
      { 
-                _Settings.Set_Selected_Mode((Mode_Type)index, true);
                 // Only mode 6 turns scenario_enabled on. Any other selection turns it off.
                 if (index == 6)
                     _Settings.scenario_enabled = true;
                 else
                     _Settings.scenario_enabled = false;
+                _Settings.Set_Selected_Mode((Mode_Type)index, true);
                 current_index = index;
                 Set_Current(index);
                 dropdown_is_open = false;

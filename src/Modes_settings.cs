@@ -672,7 +672,8 @@ public class Modes_settings : MonoBehaviour
         // 30.3 s.
         next_mode_time = Random.Range(25f, 35f);
 
-        int p = (int)Game_Manager._mode;
+        // p is the current mode in the switch's own numbering below.
+        int p = System.Array.IndexOf(new[] { Mode_Type.classic, Mode_Type.madness, Mode_Type.shoot, Mode_Type.barrier, Mode_Type.teleport, Mode_Type.catcher }, Game_Manager._mode);
         int p2 = p;
 
         // The target mode is picked before the wait and always differs from the current one.

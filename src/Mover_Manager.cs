@@ -55,7 +55,8 @@ public class Mover_Manager : MonoBehaviour
 		}
 		
 		timer_step += Time.deltaTime;
-		// The step timer restarts only when delay_step has passed and amp * coeff is above min.
+		// Once delay_step has passed and amp * coeff is above min, the step timer restarts and a
+		// mover spawns at world_y with speed, removed after duration seconds.
 		if ( timer_step > delay_step && amp * coeff > min )
 		{
 			timer_step = 0;

@@ -221,6 +221,7 @@ public class _Settings : MonoBehaviour
         }
 
         selected_mode = (Mode_Type)PlayerPrefs.GetInt("selected_mode");
+        scenario_enabled = selected_mode == Mode_Type.scenario;
         selected_language = (Lang_Type)PlayerPrefs.GetInt("selected_language");
     }
 
