@@ -37,10 +37,12 @@ namespace Host
                 switch (w[0])
                 {
                     case "wait": Engine.Run(F(1)); break;
-                    case "click": Click(A(1)); break;
+                    case "click": Click(A(1), w.Length > 2 ? (int)F(2) : 0); break;
                     case "choose":
+                        // As a tap on an item of the open list: the value, then the list closes.
                         var d = Find<Dropdown>(A(1));
-                        if (d != null) d.value = (int)F(2);
+                        if (d != null && !d.IsExpanded) Engine.Print($"error: {A(1)} is not open");
+                        else if (d != null) { d.value = (int)F(2); d.Hide(); }
                         Engine.Frame();
                         break;
                     case "press": Pointer.Press(F(1), F(2)); Engine.Frame(); break;
@@ -51,7 +53,7 @@ namespace Host
                         Pointer.Release(); Engine.Frame();
                         break;
                     case "screen": Screen(); break;
-                    case "show": Show(A(1)); break;
+                    case "show": A(1); Show(string.Join(" ", w.Skip(1))); break;
                     default: Engine.Print($"error: unknown command {w[0]}"); break;
                 }
             }
@@ -82,22 +84,15 @@ namespace Host
             return true;
         }
 
-        static void Click(string name)
+        /// <summary>Presses the index-th active Button or Toggle named name; a disabled or non-interactable one refuses.</summary>
+        static void Click(string name, int index)
         {
             string[] parts = name.Split('/');
-            var button = Engine.Live<Button>().FirstOrDefault(c => c.gameObject.activeInHierarchy && PathMatches(c.transform, parts));
-            var toggle = Engine.Live<Toggle>().FirstOrDefault(c => c.gameObject.activeInHierarchy && PathMatches(c.transform, parts));
-            if (button != null)
-            {
-                if (!button.interactable) Engine.Print($"error: {name} is not interactable");
-                else button.onClick.Invoke();
-            }
-            else if (toggle != null)
-            {
-                if (!toggle.interactable) Engine.Print($"error: {name} is not interactable");
-                else toggle.isOn = !toggle.isOn;
-            }
-            else Engine.Print($"error: no active Button or Toggle named {name}");
+            Selectable s = Engine.Live<Selectable>().Where(c => (c is Button || c is Toggle) && c.gameObject.activeInHierarchy && PathMatches(c.transform, parts)).ElementAtOrDefault(index);
+            if (s == null) Engine.Print($"error: no active Button or Toggle named {name} at {index}");
+            else if (!s.IsActive() || !s.IsInteractable()) Engine.Print($"error: {name} does not respond");
+            else if (s is Button b) b.OnSubmit(null);
+            else ((Toggle)s).OnSubmit(null);
             Engine.Frame();
         }
 
@@ -109,14 +104,16 @@ namespace Host
         {
             foreach (Text t in Engine.Live<Text>().Where(t => t.enabled && t.gameObject.activeInHierarchy))
                 Engine.Print($"text {t.name}: {t.text}");
+            foreach (TextMesh t in Engine.Live<TextMesh>().Where(t => t.gameObject.activeInHierarchy))
+                Engine.Print($"text {t.name}: {t.text}");
             if (Engine.ActiveScene != 1) return;
             Camera cam = Camera.main;
-            foreach (Element e in Engine.Live<Element>().Where(e => e.gameObject.activeInHierarchy))
+            foreach (Element e in Engine.Live<Element>().Where(e => e.gameObject.activeInHierarchy && (e._3D == null || e._3D.activeSelf)))
             {
                 Vector3 p = cam.WorldToScreenPoint(e.transform.position);
                 Engine.Print(string.Format(CultureInfo.InvariantCulture, "piece {0} {1} {2:0} {3:0}", e.name, e._color, p.x, p.y));
             }
-            foreach (Matcher m in Engine.Live<Matcher>())
+            foreach (Matcher m in Engine.Live<Matcher>().Where(m => m.gameObject.activeInHierarchy))
                 Engine.Print($"collector {m._type} {m.column_index}");
         }
 
@@ -134,6 +131,8 @@ namespace Host
             if (gr != null) Engine.Print($"  graphic enabled={gr.enabled} color={C(gr.color)}");
             var tx = g.GetComponent<Text>();
             if (tx != null) Engine.Print($"  text: {tx.text}");
+            var tm = g.GetComponent<TextMesh>();
+            if (tm != null) Engine.Print($"  text: {tm.text}");
         }
     }
 }

@@ -2,7 +2,6 @@
 // Audio_Manager, _Music_Controller_, _Vis_Manager_Controller_), the camera, the moving menu background,
 // the splash, the shared music list, the menu canvas (Scene0Canvas.cs) and the scenery.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using StandIn;
@@ -12,9 +11,8 @@ namespace Host
 {
     public static partial class Scene0
     {
-        // The fonts of the three scripts the texts use (placeholders), and the English texts by id.
+        // The fonts of the three scripts the texts use (placeholders).
         static Font latin, cjk, korean;
-        static Dictionary<string, string> english;
 
         public static void Build()
         {
@@ -44,8 +42,6 @@ namespace Host
             TextAsset[] texts = codes.Select(c => new TextAsset(File.ReadAllText(LangFile(c))) { name = c }).ToArray();
             Font[] fonts = codes.Select(c => c == "ko" ? korean : c == "jp" || c.StartsWith("ch") ? cjk : latin).ToArray();
             Kit.Add<Lang_Manager>(s, "text_DataBase", texts, "font_DataBase", fonts);
-            english = texts[0].text.Split('*').Skip(1).ToDictionary(e => e.Substring(3, e.IndexOf('=') - 3),
-                e => e.Substring(e.IndexOf('=') + 1).Trim().ToUpperInvariant());
             return admob;
         }
 

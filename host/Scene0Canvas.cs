@@ -194,7 +194,7 @@ namespace Host
         /// <summary>A localized text: Language_assistance with the id, Font_Size_Changer when sized.</summary>
         static Text Label(string name, Transform parent, string id, float x, float y, bool sized = false)
         {
-            Text t = Plain(name, parent, english[id], x, y);
+            Text t = Plain(name, parent, "", x, y);
             Kit.Add<Language_assistance>(t.gameObject, "_text", t, "id", id, "OnTextUpdate", new UnityEvent());
             if (sized) Sizes(t.gameObject);
             return t;
@@ -250,6 +250,8 @@ namespace Host
             Transform list = Ui("list", g.transform, 0, -100).transform;
             for (int i = 0; i < names.Length; i++)
                 Kit.Add<drop_down_lang>(Plain("item_" + i, list, names[i], 0, -i * 60).gameObject, "fonts", new[] { latin, korean });
+            d.template = (RectTransform)list;
+            list.gameObject.SetActive(false);
             return d;
         }
     }

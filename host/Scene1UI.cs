@@ -54,13 +54,13 @@ namespace Host
 
             // Music panel.
             RectTransform music = Panel("Music", u);
-            Button okMusic = Btn("ok_music", music, new Vector2(0, -300));
-            Text slotInfo = Txt("music_slot_info", music, new Vector2(0, -150), "5/5");
             Text trackName = Txt("music_track_name", music, new Vector2(0, 100), "");
             RectTransform videoRect = Panel("video_rect", music);
             Button video = Btn("video", videoRect, new Vector2(0, -150));
             videoRect.gameObject.SetActive(false);
             RectTransform counterRect = Panel("counter_rect", music);
+            Button okMusic = Btn("ok_music", counterRect, new Vector2(0, -300));
+            Text slotInfo = Txt("music_slot_info", counterRect, new Vector2(0, -150), "5/5");
             Button closeMusic = Btn("_close_music", music, new Vector2(400, 700));
             music.gameObject.SetActive(false);
 
@@ -175,7 +175,7 @@ namespace Host
                 Image outline = Img("outline", it.transform, Color.white);
                 Image lockIcon = Img("lock_icon", it.transform, Color.white);
                 Particles("unlock_particle", lockIcon.transform);
-                items[i] = Kit.Add<Skin_Item>(it, "btn", btn, "freez", false, "skin_icon", icon, "siluet_icon", siluet,
+                items[i] = Kit.Add<Skin_Item>(it, "btn", btn, "freez", i == 0, "skin_icon", icon, "siluet_icon", siluet,
                     "outline", outline, "lock_icon", lockIcon, "index", i);
             }
             window.SetActive(false);

@@ -54,7 +54,5 @@ namespace Host
                 "content", content, "selection", selection, "item_prefab", item);
             return canvas;
         }
-
-        public static GameObject MediaCanvas() => MediaCanvas(out _);
     }
 }

@@ -87,8 +87,7 @@ namespace Host
             GameObject panel = Kit.Obj("loading_panel", loading.transform, true);
             Kit.Add<Image>(panel, "color", new Color(0, 0, 0, 0.8f));
             Kit.Add<Text>(Kit.Obj("loading_text", panel.transform, true), "text", "...");
-            MonoBehaviour back = Engine.Live<Menu_Back_Looper>().FirstOrDefault();
-            Kit.Add<Stop_Back>(panel, "mono1", back != null ? (MonoBehaviour)back : floor.GetComponent<Multi_Tiles>(),
+            Kit.Add<Stop_Back>(panel, "mono1", Engine.Live<Menu_Back_Looper>().First(),
                 "mono2", floor.GetComponent<Multi_Tiles>());
             panel.SetActive(false);
 
@@ -146,11 +145,10 @@ namespace Host
 
             // Rigs spawn where the camera's centre ray meets the layer 4 ground, while the music is loud.
             Camera cam = Camera.main;
-            Vector3 eye = cam != null ? cam.transform.position : Vector3.zero;
-            Vector3 fwd = cam != null ? cam.transform.forward : Vector3.forward;
+            Vector3 eye = cam.transform.position, fwd = cam.transform.forward;
             GameObject ground = Kit.Obj("rig_ground", root);
             ground.transform.position = eye + fwd * 90f;
-            ground.transform.rotation = cam != null ? cam.transform.rotation : Quaternion.identity;
+            ground.transform.rotation = cam.transform.rotation;
             ground.layer = 4;
             Kit.Add<BoxCollider>(ground, "isTrigger", true, "size", new Vector3(20, 20, 0.1f));
             GameObject rig = Kit.Prefab(Kit.Obj("rigger_prefab"));

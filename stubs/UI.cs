@@ -1,7 +1,8 @@
 // Stand-in for Unity UI as the scripts use it (UnityEngine.UI: Graphic, Text, Image, RawImage, Selectable,
 // Button, Toggle, Dropdown; UnityEngine.Canvas; UnityEngine.Events: UnityEvent, UnityAction;
 // UnityEngine.EventSystems: UIBehaviour, BaseEventData). Components keep their state and raise their
-// events; nothing is drawn or laid out. The host presses with OnSubmit and chooses with Dropdown.value.
+// events; nothing is drawn or laid out. The host presses a Button or Toggle with OnSubmit, which refuses
+// when it is inactive, disabled or not interactable, and chooses in an open Dropdown with value, then Hide.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -173,11 +174,14 @@ namespace UnityEngine.UI
         internal List<OptionData> m_Options = new List<OptionData>();
         internal DropdownEvent m_OnValueChanged = new DropdownEvent();
         internal Text m_CaptionText;
+        internal RectTransform m_Template;
         internal bool m_Expanded;
 
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
         public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
+        /// <summary>The list of items: shown only while the dropdown is open.</summary>
+        public RectTransform template { get => m_Template; set => m_Template = value; }
 
         /// <summary>Whether the list is shown (Show opens it, Hide or a choice closes it).</summary>
         public bool IsExpanded => m_Expanded;
@@ -206,11 +210,17 @@ namespace UnityEngine.UI
 
         public void Show()
         {
-            if (IsActive() && IsInteractable()) m_Expanded = true;
+            if (!IsActive() || !IsInteractable()) return;
+            m_Expanded = true;
+            if (m_Template != null) m_Template.gameObject.SetActive(true);
         }
 
-        public void Hide() => m_Expanded = false;
+        public void Hide()
+        {
+            m_Expanded = false;
+            if (m_Template != null) m_Template.gameObject.SetActive(false);
+        }
 
-        void OnDisable() => m_Expanded = false;
+        void OnDisable() => Hide();
     }
 }

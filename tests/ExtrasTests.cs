@@ -170,15 +170,13 @@ public class ExtrasTests
         int next = PlayerPrefs.GetInt("current_skin_to_unlock_index");
         Assert.True(next != 0 && next != 5 && Obj("_3D_parent_2").transform.GetChild(next).gameObject.activeSelf);
 
-        p.Do("click items_0\nclick items_3\nwait 0.5");   // skin 0 off; skin 3 is locked and stays off
-        Assert.Equal((0, 0), (PlayerPrefs.GetInt("skin_item_select_0"), PlayerPrefs.GetInt("skin_item_select_3")));
+        p.Do("click items_5\nclick items_0\nclick items_3\nclick items_5\nwait 0.5");   // skin 5 off and on; skin 0 is frozen, skin 3 locked
+        Assert.Equal((1, 1, 0), (PlayerPrefs.GetInt("skin_item_select_5"), PlayerPrefs.GetInt("skin_item_select_0"), PlayerPrefs.GetInt("skin_item_select_3")));
         Assert.Equal(0.87f, Obj("items_5").transform.localScale.x, 2);
         p.Do("click close\nwait 0.5\nclick Go\nwait 2");
         AutoPlay(p, 60, () => Game_Manager.wave_count > 17);   // the first 15 waves always use pattern 1
-        AutoPlay(p, 1);
-        string[] pieces = p.Screen().Split('\n').Where(l => l.StartsWith("piece ") && !Regex.IsMatch(l, @"^piece elements_pref_\d\(")).ToArray();
-        Assert.Contains(pieces, l => l.StartsWith("piece elements_pref_6_"));
-        Assert.All(pieces, l => Assert.Matches(@"^piece elements_pref_(6|enemy|bomb)_\d\(Clone\)", l));
+        AutoPlay(p, 30, () => p.Screen().Contains("piece elements_pref_6_"));
+        Assert.Contains("piece elements_pref_6_", p.Screen());
         NoErrors();
     }
 

@@ -61,12 +61,15 @@ public class MenuTests
         p.Do("click sound_toggle\nclick music_toggle");
         Assert.False(Audio_Manager.a_source.mute || Music_Controller.instance.b_source.mute);
         Assert.Equal(0.7f, Scale("restore_text").x);  // KÄUFE WIEDERHERSTELLEN is long
+        Assert.DoesNotContain("item_1", p.Screen());
+        Assert.Contains("error: languages is not open", p.Do("choose languages 2"));
         string s = p.Do("click music_toggle\nclick language_rect\nwait 0.5\nscreen");
         Assert.DoesNotContain("ok_text", s);
+        Assert.Contains("text item_1: Deutsch", s);
         s = p.Do("choose languages 2\nwait 0.2\nscreen");
         Assert.Contains("text language_text: LANGUE", s);
         Assert.Contains("text caption: FRANCAIS", s);
-        Assert.Contains("text item_1: Deutsch", s);
+        Assert.DoesNotContain("item_1", s);
         s = p.Do("click language_rect\nwait 0.5\nclick ok\nwait 1\nscreen");
         Assert.Contains("text play_text: JOUER", s);
         Assert.Equal((2, 1, 0), (PlayerPrefs.GetInt("selected_language"), PlayerPrefs.GetInt("sound_vol"), PlayerPrefs.GetInt("music_vol")));
