@@ -1,5 +1,5 @@
 // Stand-in for Unity's rendering types (UnityEngine.Renderer, MeshRenderer, SpriteRenderer,
-// ParticleSystemRenderer, Material, Shader, TextMesh, Sprite, Texture, Texture2D, Font, TextAsset,
+// ParticleSystemRenderer, Material, TextMesh, Sprite, Texture, Texture2D, Font, TextAsset,
 // RenderSettings, QualitySettings, FogMode):
 // nothing is drawn; every value is kept and readable, and visibility messages follow the renderers'
 // enabled/active state. Plain, written from how the scripts call it.
@@ -13,11 +13,6 @@ namespace UnityEngine
 {
     public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
-
     /// <summary>Named shader values kept in dictionaries; "color" is "_Color", the main texture "_MainTex".</summary>
     public class Material : Object
     {
@@ -27,12 +22,9 @@ namespace UnityEngine
         // The renderer whose own copy this is (made by reading Renderer.material).
         internal Renderer instanceOwner;
 
-        public Shader shader;
-
-        public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
+        internal Material() { }
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
             foreach (var kv in source.colors) colors[kv.Key] = kv.Value;
             foreach (var kv in source.floats) floats[kv.Key] = kv.Value;
@@ -40,14 +32,12 @@ namespace UnityEngine
         }
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
 
         /// <summary>An unset "_Color" reads white (the default material colour); other unset colours read clear.</summary>
         public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : name == "_Color" ? Color.white : Color.clear;
         public void SetColor(string name, Color value) => colors[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out float f) ? f : 0f;
         public void SetFloat(string name, float value) => floats[name] = value;
-        public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
     }
 
@@ -74,8 +64,6 @@ namespace UnityEngine
             }
             set => shared = value;
         }
-
-        public bool isVisible => visibleNow.Contains(new Ref(this));
 
         // Renderers that were visible at the last check (never changed in place: each frame stores a new set).
         static HashSet<Ref> visibleNow = new HashSet<Ref>();
@@ -168,11 +156,9 @@ namespace UnityEngine
 
     public static class RenderSettings
     {
-        static bool fogOn;
         static Color fogColour = new Color(0.5f, 0.5f, 0.5f, 1f);
         static FogMode mode = FogMode.ExponentialSquared;
         static float density = 0.01f;
-        public static bool fog { get => fogOn; set => fogOn = value; }
         public static Color fogColor { get => fogColour; set => fogColour = value; }
         public static FogMode fogMode { get => mode; set => mode = value; }
         public static float fogDensity { get => density; set => density = value; }
@@ -196,11 +182,7 @@ namespace StandIn
         public static Sprite Sprite(string name, float width, float height) =>
             new Sprite { name = name, box = new Bounds(Vector3.zero, new Vector3(width, height, 0.2f)) };
 
-        public static Material Material(string name) => new Material((Shader)null) { name = name };
-
-        public static IReadOnlyDictionary<string, Color> Colors(Material m) => new Dictionary<string, Color>(m.colors);
-        public static IReadOnlyDictionary<string, float> Floats(Material m) => new Dictionary<string, float>(m.floats);
-        public static IReadOnlyDictionary<string, Vector2> TextureOffsets(Material m) => new Dictionary<string, Vector2>(m.offsets);
+        public static Material Material(string name) => new Material { name = name };
 
         /// <summary>One line: the material's name, then every colour, float and texture offset it holds.</summary>
         public static string Describe(Material m)

@@ -23,7 +23,6 @@ namespace UnityEngine.Events
         internal List<Delegate> m_Calls = new List<Delegate>();
 
         internal void Add(Delegate call) { if (call != null) m_Calls.Add(call); }
-        internal void Remove(Delegate call) => m_Calls.RemoveAll(d => d.Equals(call));
         internal Delegate[] Calls() => m_Calls.ToArray();
 
         public void RemoveAllListeners() => m_Calls.Clear();
@@ -33,7 +32,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
 
         public void Invoke()
         {
@@ -45,7 +43,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
 
         public void Invoke(T0 arg0)
         {
