@@ -19,7 +19,6 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         private static bool initialized = false;
-        private static string gameId = null;
 
         public static bool isSupported
         {
@@ -33,7 +32,6 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string gameId, bool testMode)
         {
-            Advertisement.gameId = gameId;
             initialized = true;
             Engine.Print("Unity Ads: initialized game " + gameId + (testMode ? " (test mode)" : ""));
         }

@@ -121,8 +121,6 @@ namespace UnityEngine
             }
         }
 
-        public bool IsPlaying(string name) { int i = IndexOf(name); return i >= 0 && Advance(i).playing; }
-
         public bool Play() => defaultClip != null && Play(defaultClip.name);
 
         /// <summary>Plays the clip and stops the others. A clip already playing goes on without rewinding.</summary>

@@ -106,17 +106,9 @@ namespace UnityEngine
                 if (loop && len > 0) t %= len;
                 return Math.Min(t, len);
             }
-            set
-            {
-                if (isPlaying) m_StartAt = Time.unscaledTime - Mathf.Clamp(value, 0f, m_Clip.length);
-            }
         }
 
-        public int timeSamples
-        {
-            get => isPlaying ? Math.Min((int)(time * m_Clip.frequency), Math.Max(0, m_Clip.samples - 1)) : 0;
-            set { if (isPlaying && m_Clip.frequency > 0) time = (float)value / m_Clip.frequency; }
-        }
+        public int timeSamples => isPlaying ? Math.Min((int)(time * m_Clip.frequency), Math.Max(0, m_Clip.samples - 1)) : 0;
 
         float Elapsed => Time.unscaledTime - m_StartAt;
 
@@ -204,7 +196,7 @@ namespace UnityEngine
     }
 
     /// <summary>Loads a local file ("file://path") at once; audioClip decodes it (.wav, .mp3, .ogg).</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         readonly string address;
         readonly byte[] content;
@@ -230,9 +222,7 @@ namespace UnityEngine
             }
         }
 
-        public string url => address;
         public bool isDone => true;
-        public string error => failure;
 
         public AudioClip audioClip
         {
@@ -246,8 +236,6 @@ namespace UnityEngine
                 return decoded;
             }
         }
-
-        public void Dispose() { decoded = null; }
 
         public static string EscapeURL(string s) => EscapeURL(s, Encoding.UTF8);
 

@@ -17,19 +17,44 @@ namespace DG.Tweening
 
     public delegate void TweenCallback();
 
+    /// <summary>What every running tween has, DOTween's and iTween's: it waits its delay, then begin reads the
+    /// start value and gives the setter for an eased 0..1, then its time runs.</summary>
+    public abstract class Tween
+    {
+        internal float delay, elapsed;
+        internal Func<Action<float>> begin;
+        internal Action<float> apply;
+        internal bool over;   // finished or stopped: the runner drops it
+        bool started;
+
+        /// <summary>Advances by dt seconds; false once the tween is over.</summary>
+        internal abstract bool Step(float dt);
+
+        /// <summary>Counts the delay down, then begins and runs the time past it; false while the delay lasts.</summary>
+        internal bool Advance(float dt)
+        {
+            if (!started)
+            {
+                delay -= dt;
+                if (delay > 0f) return false;
+                dt = -delay;
+                started = true;
+                apply = begin();
+            }
+            elapsed += dt;
+            return true;
+        }
+    }
+
     /// <summary>One running tween. The settings return the tween itself so that they chain.</summary>
-    public class Tweener
+    public class Tweener : Tween
     {
         internal object target;
-        float duration, delay, elapsed;
+        float duration;
         int loops = 1;
         LoopType loopType = LoopType.Restart;
         Ease ease = Ease.OutQuad;
         TweenCallback onComplete;
-        Func<Action<float>> begin;   // reads the start value and returns the setter for an eased 0..1
-        Action<float> apply;
-        bool started;
-        internal bool killed;
 
         internal Tweener(object target, float duration, Func<Action<float>> begin)
         {
@@ -48,20 +73,11 @@ namespace DG.Tweening
 
         public Tweener OnComplete(TweenCallback action) { onComplete = action; return this; }
 
-        /// <summary>Advances by dt seconds; false once the tween is over.</summary>
-        internal bool Step(float dt)
+        internal override bool Step(float dt)
         {
-            if (killed) return false;
-            if (target is UnityEngine.Object o && o == null) { killed = true; return false; }
-            if (!started)
-            {
-                delay -= dt;
-                if (delay > 0f) return true;
-                dt = -delay;
-                started = true;
-                apply = begin();
-            }
-            elapsed += dt;
+            if (over) return false;
+            if (target is UnityEngine.Object o && o == null) { over = true; return false; }
+            if (!Advance(dt)) return true;
             bool done = duration <= 0f || (loops > 0 && elapsed >= duration * loops);
             int loop;
             float p;
@@ -70,83 +86,57 @@ namespace DG.Tweening
             bool backward = loopType == LoopType.Yoyo && loop % 2 == 1;
             apply(EaseCurves.Evaluate(ease, backward ? 1f - p : p));
             if (!done) return true;
-            killed = true;
+            over = true;
             if (onComplete != null) onComplete();
             return false;
         }
     }
 
-    /// <summary>The tween runner: one engine updater that steps every live tween each frame.</summary>
+    /// <summary>The tween runner, DOTween's and iTween's: one engine updater that steps every live tween each frame.</summary>
     public static class DOTween
     {
-        static List<Tweener> running = null;
+        static List<Tween> running = null;
 
-        internal static void Add(Tweener t)
+        internal static void Add(Tween t)
         {
             if (running == null)
             {
-                List<Tweener> mine = new List<Tweener>();
+                List<Tween> mine = new List<Tween>();
                 running = mine;
-                StandIn.Engine.AddUpdater(() => Tick(mine));
+                StandIn.Engine.AddUpdater(() => mine == running && StepAll(mine));
             }
             running.Add(t);
         }
 
-        static bool Tick(List<Tweener> list) => list == running && StepAll(list, (t, dt) => t.Step(dt));
-
-        /// <summary>Steps each tween of a runner's list by this frame's scaled time, dropping the finished ones.</summary>
-        internal static bool StepAll<T>(List<T> list, Func<T, float, bool> step)
+        /// <summary>Steps each tween by this frame's scaled time, dropping the finished ones.</summary>
+        static bool StepAll(List<Tween> list)
         {
             float dt = Time.deltaTime;
-            foreach (T t in list.ToArray())
+            foreach (Tween t in list.ToArray())
             {
                 bool keep;
-                try { keep = step(t, dt); }
+                try { keep = t.Step(dt); }
                 catch (Exception e) { keep = false; Debug.LogError(e); }   // a failing callback ends only its own tween
                 if (!keep) list.Remove(t);
             }
             return true;
         }
 
+        /// <summary>The tweens of one kind (DOTween's Tweener, iTween's own) that are not over yet.</summary>
+        internal static List<T> Live<T>() where T : Tween
+        {
+            var live = new List<T>();
+            if (running != null) foreach (Tween t in running) if (!t.over && t is T x) live.Add(x);
+            return live;
+        }
+
         /// <summary>Stops every tween of the target where it is; returns how many.</summary>
         internal static int Kill(object target)
         {
-            if (running == null) return 0;
             int n = 0;
-            foreach (Tweener t in running)
-                if (!t.killed && ReferenceEquals(t.target, target)) { t.killed = true; n++; }
-            running.RemoveAll(t => t.killed);
+            foreach (Tweener t in Live<Tweener>())
+                if (ReferenceEquals(t.target, target)) { t.over = true; n++; }
             return n;
-        }
-
-        internal static Color Lerp(Color a, Color b, float e)
-        {
-            return new Color(a.r + (b.r - a.r) * e, a.g + (b.g - a.g) * e, a.b + (b.b - a.b) * e, a.a + (b.a - a.a) * e);
-        }
-
-        internal static Vector3 Lerp(Vector3 a, Vector3 b, float e)
-        {
-            return new Vector3(a.x + (b.x - a.x) * e, a.y + (b.y - a.y) * e, a.z + (b.z - a.z) * e);
-        }
-
-        /// <summary>Spherical interpolation along the shorter arc; e may leave 0..1 (overshooting eases).</summary>
-        internal static Quaternion Slerp(Quaternion a, Quaternion b, float e)
-        {
-            double dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-            float s = 1f;
-            if (dot < 0) { dot = -dot; s = -1f; }
-            double wa, wb;
-            if (dot > 0.9995) { wa = 1 - e; wb = e; }
-            else
-            {
-                double angle = Math.Acos(dot), sin = Math.Sin(angle);
-                wa = Math.Sin((1 - e) * angle) / sin;
-                wb = Math.Sin(e * angle) / sin;
-            }
-            wb *= s;
-            double x = wa * a.x + wb * b.x, y = wa * a.y + wb * b.y, z = wa * a.z + wb * b.z, w = wa * a.w + wb * b.w;
-            double len = Math.Sqrt(x * x + y * y + z * z + w * w);
-            return new Quaternion((float)(x / len), (float)(y / len), (float)(z / len), (float)(w / len));
         }
     }
 
@@ -155,17 +145,17 @@ namespace DG.Tweening
     {
         public static Tweener DOColor(this Graphic target, Color endValue, float duration)
         {
-            return new Tweener(target, duration, () => { Color from = target.color; return e => target.color = DOTween.Lerp(from, endValue, e); });
+            return new Tweener(target, duration, () => { Color from = target.color; return e => target.color = Color.LerpUnclamped(from, endValue, e); });
         }
 
         public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration)
         {
-            return new Tweener(target, duration, () => { Color from = target.color; return e => target.color = DOTween.Lerp(from, endValue, e); });
+            return new Tweener(target, duration, () => { Color from = target.color; return e => target.color = Color.LerpUnclamped(from, endValue, e); });
         }
 
         public static Tweener DOColor(this Material target, Color endValue, string property, float duration)
         {
-            return new Tweener(target, duration, () => { Color from = target.GetColor(property); return e => target.SetColor(property, DOTween.Lerp(from, endValue, e)); });
+            return new Tweener(target, duration, () => { Color from = target.GetColor(property); return e => target.SetColor(property, Color.LerpUnclamped(from, endValue, e)); });
         }
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
@@ -189,7 +179,7 @@ namespace DG.Tweening
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, duration, () => { Vector3 from = target.localScale; return e => target.localScale = DOTween.Lerp(from, endValue, e); });
+            return new Tweener(target, duration, () => { Vector3 from = target.localScale; return e => target.localScale = Vector3.LerpUnclamped(from, endValue, e); });
         }
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
@@ -229,7 +219,7 @@ namespace DG.Tweening
             return new Tweener(target, duration, () =>
             {
                 Quaternion from = target.localRotation, to = Quaternion.Euler(endValue.x, endValue.y, endValue.z);
-                return e => target.localRotation = e >= 1f ? to : DOTween.Slerp(from, to, e);
+                return e => target.localRotation = e >= 1f ? to : Quaternion.SlerpUnclamped(from, to, e);
             });
         }
 

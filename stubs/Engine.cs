@@ -19,7 +19,7 @@ namespace StandIn
         public static int ActiveScene = -1;
 
         internal static int Building;
-        static int serial;
+        static int serial, awaking;
         static List<GameObject> objects = new List<GameObject>();
         static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static List<Coroutine> coroutines = new List<Coroutine>();
@@ -96,14 +96,13 @@ namespace StandIn
         public static void Frame()
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = FrameTime;
             Time.unscaledTime += FrameTime;
             Time.frameDelta = FrameTime * Time.timeScale;
             Time.time += Time.frameDelta;
             Input.BeginFrame();
 
             foreach (MonoBehaviour b in Running(false))
-                if (!b.started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy)
+                if (!b.started && !b.destroyed && !b.doomed && !b.gameObject.doomed && b.enabled && b.gameObject.activeInHierarchy)
                 {
                     b.started = true;
                     Call(b, "Start", null, false);
@@ -113,7 +112,6 @@ namespace StandIn
             while (fixedAccum >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0)
             {
                 fixedAccum -= Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 Time.inFixed = true;
                 try { foreach (MonoBehaviour b in Running(true)) Call(b, "FixedUpdate", null, false); }
                 finally { Time.inFixed = false; }
@@ -135,7 +133,7 @@ namespace StandIn
                 if (c.done || c.owner.destroyed || !c.owner.gameObject.activeInHierarchy || c.lastFrame == Time.frameCount) continue;
                 if (c.waitFor is Coroutine w && !w.done) continue;
                 if (c.waitFor is AsyncOperation op && !op.isDone) continue;
-                if (c.resumeAt > (c.realtime ? Time.unscaledTime : Time.time) + 1e-5f) continue;
+                if (c.resumeAt > Time.time + 1e-5f) continue;
                 Step(c);
             }
 
@@ -223,7 +221,9 @@ namespace StandIn
             if (!(c is MonoBehaviour b) || b.awoken) return;
             if (!behaviours.Contains(b)) behaviours.Add(b);
             b.awoken = true;
+            awaking++;
             Call(b, "Awake", null, false);
+            awaking--;
             if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Enable(b);
         }
 
@@ -233,6 +233,12 @@ namespace StandIn
         internal static void Destroy(Object obj, float t)
         {
             if (obj == null) return;
+            // Destroyed in an Awake (as a scene loads, say), an object gets no Start; it still goes at the frame's end.
+            if (awaking > 0 && t <= 0)
+            {
+                obj.doomed = true;
+                if (obj is GameObject g) foreach (GameObject h in g.Hierarchy()) h.doomed = true;
+            }
             destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
         }
 
@@ -325,7 +331,6 @@ namespace StandIn
             c.lastFrame = Time.frameCount;
             c.waitFor = null;
             c.resumeAt = 0;
-            c.realtime = false;
             while (!c.done)
             {
                 IEnumerator top = c.stack.Peek();
@@ -342,7 +347,6 @@ namespace StandIn
                 {
                     case IEnumerator nested: c.stack.Push(nested); continue;
                     case WaitForSeconds w: c.resumeAt = Time.time + w.seconds; return;
-                    case WaitForSecondsRealtime w: c.resumeAt = Time.unscaledTime + w.seconds; c.realtime = true; return;
                     default: c.waitFor = top.Current; return;
                 }
             }
@@ -361,10 +365,6 @@ namespace StandIn
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate) =>
             invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, rate = rate });
-        internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(i => i.owner == owner && i.method == method);
 
         // ---------------- Instantiate ----------------
 
@@ -517,22 +517,16 @@ namespace UnityEngine
         internal static float frameDelta;
         internal static bool inFixed;
         public static float time;
-        public static float fixedTime;
         public static float unscaledTime;
-        public static float unscaledDeltaTime;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount;
         public static float deltaTime => inFixed ? fixedDeltaTime : frameDelta;
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
     }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation = true;
     }
 
     public static class Debug
@@ -547,8 +541,6 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     /// <summary>Saved data kept in a file whose path the host sets, written at each change.</summary>
@@ -566,9 +558,8 @@ namespace UnityEngine
             {
                 string[] p = line.Split('\t');
                 if (p.Length != 3) continue;
-                string key = Unescape(p[1]);
-                values[key] = p[0] == "i" ? int.Parse(p[2]) : p[0] == "f"
-                    ? float.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture) : (object)Unescape(p[2]);
+                values[Unescape(p[1])] = p[0] == "i" ? int.Parse(p[2])
+                    : (object)float.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 
@@ -580,20 +571,16 @@ namespace UnityEngine
         {
             if (path == null) return;
             System.IO.File.WriteAllLines(path, values.Select(kv =>
-                (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Escape(kv.Key) + "\t" +
-                (kv.Value is float f ? f.ToString("R", System.Globalization.CultureInfo.InvariantCulture)
-                    : kv.Value is string s ? Escape(s) : kv.Value.ToString())));
+                (kv.Value is int ? "i" : "f") + "\t" + Escape(kv.Key) + "\t" +
+                (kv.Value is float f ? f.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString())));
         }
 
         static void Set(string key, object value) { values[key] = value; Save(); }
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) { values.Remove(key); Save(); }
         public static void DeleteAll() { values.Clear(); Save(); }
     }
 
@@ -605,8 +592,6 @@ namespace UnityEngine
     public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 }
 

@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public class Object
     {
-        internal bool destroyed;
+        internal bool destroyed, doomed;   // doomed: destroyed in an Awake, so never started
         string objName = "";
         public virtual string name { get => objName; set => objName = value; }
 
@@ -25,7 +25,6 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
-        public int GetInstanceID() => base.GetHashCode();
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent);
@@ -36,14 +35,11 @@ namespace UnityEngine
         }
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.kept = true;
         }
-        public static T FindObjectOfType<T>() where T : Object => Engine.Live<T>().FirstOrDefault(o =>
-            !(o is Component c) || c.gameObject.activeInHierarchy);
     }
 
     public class GameObject : Object
@@ -71,7 +67,6 @@ namespace UnityEngine
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => !destroyed && activeSelfFlag &&
             (transform.parentT == null || transform.parentT.gameObject.activeInHierarchy);
-        public bool isStatic;
         public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
@@ -146,8 +141,6 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string path) => Engine.Find(path);
-        public static GameObject FindWithTag(string t) =>
-            Engine.Live<Transform>().Select(x => x.gameObject).FirstOrDefault(g => g.tag == t && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -156,11 +149,8 @@ namespace UnityEngine
         public GameObject gameObject { get => go; internal set => go = value; }
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
@@ -207,14 +197,9 @@ namespace UnityEngine
         public void StopCoroutine(string method) => Engine.StopCoroutines(this, c => c.name == method);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.root == routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 
         public void Invoke(string method, float time) => Engine.AddInvoke(this, method, time, -1);
         public void InvokeRepeating(string method, float time, float rate) => Engine.AddInvoke(this, method, time, rate);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string method) => Engine.CancelInvoke(this, method);
-        public bool IsInvoking(string method) => Engine.IsInvoking(this, method);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -227,7 +212,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
         internal float resumeAt;
-        internal bool done, realtime;
+        internal bool done;
         internal int lastFrame;
     }
 
@@ -235,22 +220,5 @@ namespace UnityEngine
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
 }

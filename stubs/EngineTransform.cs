@@ -33,7 +33,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
         public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p)
@@ -48,7 +47,6 @@ namespace UnityEngine
             return new Vector3(Div(l.x, localScl.x), Div(l.y, localScl.y), Div(l.z, localScl.z));
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public Transform root => parentT == null ? this : parentT.root;
@@ -94,7 +92,6 @@ namespace UnityEngine
             return t;
         }
         public Transform FindChild(string n) => Find(n);
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
         public void Translate(Vector3 v) => Translate(v, Space.Self);
         public void Translate(Vector3 v, Space space) => position += space == Space.Self ? rotation * v : v;
@@ -113,13 +110,6 @@ namespace UnityEngine
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             if (space == Space.Self) localRot = localRot * q; else rotation = q * rotation;
-        }
-        public void LookAt(Vector3 target)
-        {
-            Vector3 f = (target - position).normalized;
-            float yaw = Mathf.Atan2(f.x, f.z) * Mathf.Rad2Deg;
-            float pitch = -(float)System.Math.Asin(Mathf.Clamp(f.y, -1, 1)) * Mathf.Rad2Deg;
-            rotation = Quaternion.Euler(pitch, yaw, 0);
         }
     }
 

@@ -11,12 +11,9 @@ namespace UnityEngine
 
     public struct Touch
     {
-        internal int finger;
-        internal Vector2 pos, delta;
+        internal Vector2 pos;
         internal TouchPhase ph;
-        public int fingerId => finger;
         public Vector2 position => pos;
-        public Vector2 deltaPosition => delta;
         public TouchPhase phase => ph;
     }
 
@@ -32,7 +29,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static int touchCount => touchList.Length;
         public static Touch[] touches => (Touch[])touchList.Clone();
-        public static Touch GetTouch(int index) => touchList[index];
 
         /// <summary>Called by the engine at the start of each frame: the next pointer state the host set
         /// becomes this frame's state (Down on the first frame held, Up on the frame released).</summary>
@@ -49,7 +45,7 @@ namespace UnityEngine
             Vector2 delta = down ? Vector2.zero : (Vector2)mousePos - before;
             TouchPhase phase = down ? TouchPhase.Began : up ? TouchPhase.Ended
                 : delta.sqrMagnitude > 0 ? TouchPhase.Moved : TouchPhase.Stationary;
-            touchList = new[] { new Touch { finger = 0, pos = mousePos, delta = delta, ph = phase } };
+            touchList = new[] { new Touch { pos = mousePos, ph = phase } };
         }
     }
 
@@ -152,10 +148,6 @@ namespace StandIn
         public static void Press(float x, float y) => Push(new State { held = true, x = x, y = y });
         public static void Move(float x, float y) => Push(new State { held = Last.held, x = x, y = y });
         public static void Release() { State l = Last; Push(new State { held = false, x = l.x, y = l.y }); }
-        /// <summary>Press at (x, y) for one frame, released the frame after.</summary>
-        public static void Tap(float x, float y) { Press(x, y); Release(); }
-        /// <summary>True while queued states are waiting for frames.</summary>
-        public static bool Pending => queue.Count > 0;
 
         static State Last => queue.Count > 0 ? queue[queue.Count - 1] : last;
         static void Push(State s) => queue = new List<State>(queue) { s };

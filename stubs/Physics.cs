@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics (UnityEngine.Physics, Collider, BoxCollider, SphereCollider, Collider2D,
-// BoxCollider2D, CircleCollider2D, Rigidbody, RaycastHit, LayerMask, ForceMode): colliders with world
-// bounds from their transform, trigger enter/exit per fixed step, raycasts against those bounds, and
-// Rigidbody integration (gravity, forces, torque). Plain, written from how the scripts call it.
+// BoxCollider2D, Rigidbody, RaycastHit, LayerMask): colliders with world bounds from their transform,
+// trigger enter/exit per fixed step, raycasts against those bounds, and Rigidbody integration (gravity,
+// forces, torque). Plain, written from how the scripts call it.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -9,8 +9,6 @@ using StandIn;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
     public struct LayerMask
     {
         int mask;
@@ -23,8 +21,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider == null ? null : collider.transform;
     }
 
     /// <summary>A 3D collider: its world bounds come from the transform (position, rotation, lossy scale).</summary>
@@ -118,16 +114,6 @@ namespace UnityEngine
         }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal float WorldRadius
-        {
-            get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); }
-        }
-        public override Bounds bounds => new Bounds(WorldOffset, new Vector3(2f * WorldRadius, 2f * WorldRadius, 0));
-    }
-
     /// <summary>A body moved by the physics step unless kinematic. Mass 1, no drag by default, as in Unity.</summary>
     public class Rigidbody : Component
     {
@@ -143,31 +129,20 @@ namespace UnityEngine
         internal Vector3 pendingVelocity = Vector3.zero;
         internal Vector3 pendingAngular = Vector3.zero;
 
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(Vector3 force, ForceMode mode)
+        public void AddForce(Vector3 force)
         {
             if (isKinematic) return;
-            pendingVelocity += Change(force, mode);
+            pendingVelocity += Change(force);
         }
-        public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
-        public void AddTorque(Vector3 torque, ForceMode mode)
+        public void AddTorque(Vector3 torque)
         {
             if (isKinematic) return;
             // Unit inertia per unit of mass: angular acceleration = torque / mass.
-            pendingAngular += Change(torque, mode);
+            pendingAngular += Change(torque);
         }
 
-        Vector3 Change(Vector3 f, ForceMode mode)
-        {
-            float dt = Time.fixedDeltaTime, m = mass > 0 ? mass : 1f;
-            switch (mode)
-            {
-                case ForceMode.Force: return f * (dt / m);
-                case ForceMode.Acceleration: return f * dt;
-                case ForceMode.Impulse: return f / m;
-                default: return f;
-            }
-        }
+        // A force (Unity's default ForceMode.Force) acts over one physics step.
+        Vector3 Change(Vector3 f) => f * (Time.fixedDeltaTime / (mass > 0 ? mass : 1f));
 
         internal void Step(float dt)
         {
@@ -211,7 +186,7 @@ namespace UnityEngine
                 float d = c.RayEnter(ray);
                 if (d < 0 || d > maxDistance || d >= best) continue;
                 best = d;
-                hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(d) };
             }
             return best < float.MaxValue;
         }
@@ -253,7 +228,7 @@ namespace UnityEngine
 
             var live2 = new List<Collider2D>();
             foreach (Collider2D c in Engine.Live<Collider2D>()) if (c.Live) live2.Add(c);
-            var now2 = Overlaps(live2, c => c.bounds, (a, b) => a.isTrigger || b.isTrigger, Touch2D, c => c.gameObject);
+            var now2 = Overlaps(live2, c => c.bounds, (a, b) => a.isTrigger || b.isTrigger, (a, ba, b, bb) => true, c => c.gameObject);
             touching2D = Report(touching2D, now2, "OnTriggerEnter2D", "OnTriggerExit2D", o => ((Collider2D)o).Live);
         }
 
@@ -280,26 +255,6 @@ namespace UnityEngine
             Vector3 lo = b.min, hi = b.max;
             Vector3 p = new Vector3(Mathf.Clamp(c.x, lo.x, hi.x), Mathf.Clamp(c.y, lo.y, hi.y), Mathf.Clamp(c.z, lo.z, hi.z));
             return (p - c).sqrMagnitude <= r * r;
-        }
-
-        static bool Touch2D(Collider2D a, Bounds ba, Collider2D b, Bounds bb)
-        {
-            var ca = a as CircleCollider2D;
-            var cb = b as CircleCollider2D;
-            if (ca != null && cb != null)
-            {
-                float r = ca.WorldRadius + cb.WorldRadius;
-                return ((Vector2)(ba.center - bb.center)).sqrMagnitude <= r * r;
-            }
-            if (ca != null) return CircleBox(ba.center, ca.WorldRadius, bb);
-            if (cb != null) return CircleBox(bb.center, cb.WorldRadius, ba);
-            return true;
-        }
-
-        static bool CircleBox(Vector3 c, float r, Bounds b)
-        {
-            float px = Mathf.Clamp(c.x, b.min.x, b.max.x), py = Mathf.Clamp(c.y, b.min.y, b.max.y);
-            return (px - c.x) * (px - c.x) + (py - c.y) * (py - c.y) <= r * r;
         }
 
         /// <summary>Pairs whose bounds overlap (sweep along x), filtered by the shape test.</summary>

@@ -9,22 +9,11 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
-    }
+    public enum RuntimePlatform { Android = 11 }
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
-    public enum SystemLanguage
-    {
-        Afrikaans = 0, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-        Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian,
-        Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-        Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified,
-        ChineseTraditional, Unknown
-    }
+    public enum SystemLanguage { English = 10 }
 
     public static class SleepTimeout
     {
@@ -50,16 +39,14 @@ namespace UnityEngine
         public static void LoadLevel(int index) => SceneManager.LoadScene(index);
     }
 
-    public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+    public enum AndroidActivityIndicatorStyle { Small = 2 }
 
+    /// <summary>The activity indicator (a spinner) is not drawn.</summary>
     public static class Handheld
     {
-        static AndroidActivityIndicatorStyle style = AndroidActivityIndicatorStyle.DontShow;
-        internal static bool spinning = false;
-
-        public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle s) => style = s;
-        public static void StartActivityIndicator() => spinning = style != AndroidActivityIndicatorStyle.DontShow;
-        public static void StopActivityIndicator() => spinning = false;
+        public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle s) { }
+        public static void StartActivityIndicator() { }
+        public static void StopActivityIndicator() { }
     }
 
     /// <summary>The local user has earned no achievements.</summary>
@@ -137,7 +124,6 @@ namespace UnityEngine.SocialPlatforms
     public interface IAchievement
     {
         string id { get; set; }
-        double percentCompleted { get; set; }
         bool completed { get; }
     }
 }
@@ -166,7 +152,5 @@ namespace StandIn
         /// name "0" is where Media_Android's TrimEnd of its "Android/data/<package>/files" characters stops.
         /// </summary>
         public static string ExternalStorage => Path.GetFullPath(Path.Combine(StorageRoot, "emulated", "0"));
-
-        public static bool ActivityIndicatorShown => Handheld.spinning;
     }
 }

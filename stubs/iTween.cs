@@ -4,7 +4,6 @@
 // tween of the same kind on the same object replaces the old one; a destroyed target ends its tweens.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 
@@ -59,7 +58,7 @@ public class iTween
         Launch(target, "scale", args, () =>
         {
             Vector3 from = tr.localScale;
-            return e => tr.localScale = DOTween.Lerp(from, to, e);
+            return e => tr.localScale = Vector3.LerpUnclamped(from, to, e);
         });
     }
 
@@ -96,22 +95,16 @@ public class iTween
         });
     }
 
-    // ---- runner ----
-
-    static List<Tween> running = null;
+    // ---- tweens, stepped by DOTween's runner ----
 
     /// <summary>One tween on one object: waits its delay, reads its start value, then feeds the eased
     /// progress to its setter each frame.</summary>
-    class Tween
+    class Tween : DG.Tweening.Tween
     {
         public GameObject target;
         public string kind, oncomplete;
-        public float time, delay, elapsed;
+        public float time;
         public EaseType ease;
-        public Func<Action<float>> begin;
-        Action<float> apply;
-        bool started;
-        public bool over;
         Vector3 offset;   // a shake's current displacement, removed again at its end
 
         public void SetOffset(Transform tr, Vector3 next)
@@ -127,20 +120,12 @@ public class iTween
             if (target != null && kind == "shake") SetOffset(target.transform, Vector3.zero);
         }
 
-        public bool Step(float dt)
+        internal override bool Step(float dt)
         {
             if (over) return false;
             if (target == null) { over = true; return false; }
             if (!target.activeInHierarchy) return true;
-            if (!started)
-            {
-                delay -= dt;
-                if (delay > 0f) return true;
-                dt = -delay;
-                started = true;
-                apply = begin();
-            }
-            elapsed += dt;
+            if (!Advance(dt)) return true;
             bool done = elapsed >= time;
             apply(Curve(ease, done ? 1f : elapsed / time));
             if (!done) return true;
@@ -153,15 +138,8 @@ public class iTween
 
     static Tween Launch(GameObject target, string kind, Hashtable args, Func<Action<float>> begin)
     {
-        if (running == null)
-        {
-            List<Tween> mine = new List<Tween>();
-            running = mine;
-            StandIn.Engine.AddUpdater(() => Tick(mine));
-        }
-        foreach (Tween old in running)
-            if (!old.over && old.target == target && old.kind == kind) old.Cancel();
-        running.RemoveAll(t => t.over);
+        foreach (Tween old in DOTween.Live<Tween>())
+            if (old.target == target && old.kind == kind) old.Cancel();
         Tween tween = new Tween
         {
             target = target,
@@ -172,11 +150,9 @@ public class iTween
             oncomplete = args["oncomplete"] as string,
             begin = begin,
         };
-        running.Add(tween);
+        DOTween.Add(tween);
         return tween;
     }
-
-    static bool Tick(List<Tween> list) => list == running && DG.Tweening.DOTween.StepAll(list, (t, dt) => t.Step(dt));
 
     static float Num(Hashtable args, string key, float fallback)
     {
