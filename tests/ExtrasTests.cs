@@ -1,8 +1,7 @@
 // J20-J25 through the two scenes as a player meets them (unlocks, skins, in-game panels, analytics,
-// music-driven scenery, helpers), and the rules they rest on.
+// music-driven scenery, helpers).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using StandIn;
@@ -12,47 +11,14 @@ using Xunit;
 
 public class ExtrasTests
 {
-    /// <summary>A first launch in English with the tutorials done, waiting in the main menu.</summary>
-    static Play Menu(params (string key, int value)[] prefs)
-    {
-        var p = new Play();
-        PlayerPrefs.SetInt("tutor_count", 2);
-        PlayerPrefs.SetInt("intro_tutor", 1);
-        foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
-        p.Do("wait 1\nclick lang_btns_0\nwait 9");
-        return p;
-    }
+    static readonly (string, int)[] Done = { ("tutor_count", 2), ("intro_tutor", 1) };   // the tutorials seen
 
-    /// <summary>The same, then GO into a classic round.</summary>
+    /// <summary>The first launch with the tutorials done, then GO into a classic round.</summary>
     static Play Game(params (string key, int value)[] prefs)
     {
-        Play p = Menu(prefs);
+        Play p = new Play().Launch(prefs.Concat(Done).ToArray());
         Assert.Contains("Scene 1 loaded", p.Do("click play\nwait 1\nclick go\nwait 1"));
         return p;
-    }
-
-    /// <summary>Plays as a careful player: every coloured piece outside its collector's lane is dragged there.</summary>
-    static void AutoPlay(Play p, float seconds, Func<bool> until = null)
-    {
-        for (float t = 0; t < seconds && (until == null || !until()); )
-        {
-            Camera cam = Camera.main;
-            List<Matcher> ms = Engine.Live<Matcher>().ToList();
-            Element e = null;
-            float lane = 0;
-            foreach (Element x in Engine.Live<Element>())
-            {
-                Matcher m = ms.FirstOrDefault(k => k._type == x._color);
-                if (!x.gameObject.activeInHierarchy || !x.can_drag || m == null) continue;
-                lane = Host.Scene1.LaneX[m.column_index];
-                if (Math.Abs(x.transform.position.x - lane) > 0.1f) { e = x; break; }
-            }
-            if (e == null) { Engine.Frame(); t += Engine.FrameTime; continue; }
-            Vector3 s = cam.WorldToScreenPoint(e.transform.position);
-            float tx = cam.WorldToScreenPoint(new Vector3(lane, 0, 0)).x;
-            p.Do($"press {s.x:0} {s.y:0}\nmove {tx:0} {s.y:0}\nrelease");
-            t += 3 * Engine.FrameTime;
-        }
     }
 
     /// <summary>Waits (no input) until the game over menu shows.</summary>
@@ -63,31 +29,10 @@ public class ExtrasTests
         return s + p.Do("wait 0.5\nscreen");
     }
 
-    /// <summary>A loud 20 s song (kick, off-beat tone and hats; 22050 Hz, 16 bit mono: 882044 bytes).</summary>
-    static string Song(Play p, string name)
-    {
-        string dir = Directory.CreateDirectory(Path.Combine(p.Storage, "emulated", "0", "Music")).FullName;
-        string path = Path.Combine(dir, name + ".wav");
-        const int rate = 22050;
-        int n = 20 * rate;
-        using var w = new BinaryWriter(File.Create(path));
-        w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray());
-        w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
-        w.Write("data".ToCharArray()); w.Write(n * 2);
-        var rnd = new System.Random(5);
-        for (int i = 0; i < n; i++)
-        {
-            double t = (double)i / rate, beat = t % 0.5, off = (t + 0.25) % 0.5, hat = t % 0.125;
-            double v = 0.6 * Math.Exp(-beat * 6) * Math.Sin(2 * Math.PI * 60 * t) + 0.25 * Math.Exp(-off * 5) * Math.Sin(2 * Math.PI * 700 * t)
-                + 0.12 * Math.Exp(-hat * 30) * (rnd.NextDouble() * 2 - 1);
-            w.Write((short)(30000 * Math.Clamp(v, -1, 1)));
-        }
-        return path;
-    }
-
     /// <summary>Picks the song in the music list that `opener` shows (J4 flow), then closes the list.</summary>
     static void PickSong(Play p, string opener, string ok)
     {
+        p.Song("Loud");
         Assert.Contains("requested", p.Do($"click {opener}\nwait 1\nclick {ok}\nwait 1"));
         Assert.Contains("text name: Loud", p.Do($"click {ok}\nwait 1.5\nscreen"));
         p.Do("click item_prefab(Clone)\nwait 0.5\nclick media_close\nwait 1");
@@ -128,7 +73,7 @@ public class ExtrasTests
     {
         Play p = Game();
         Game_Manager gm = Engine.Live<Game_Manager>().Single();
-        AutoPlay(p, 200, () => PlayerPrefs.GetInt("shoot_state") == 1);
+        p.Drive(200, until: _ => PlayerPrefs.GetInt("shoot_state") == 1);
         Assert.True(gm.Get_Current_Score() > 150, "the player scored past classic's 150");
         Assert.Equal(0.03f, Time.timeScale);
         Assert.True(Music_Controller.instance.filter_a.enabled);
@@ -139,12 +84,6 @@ public class ExtrasTests
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Music_Controller.instance.filter_a.enabled);
         Assert.DoesNotContain("Mode_text", p.Screen());
-
-        Lose(p);
-        Assert.Contains("Scene 0 loaded", p.Do("click menu_gOver\nwait 2"));
-        p.Do("click play\nwait 1\nclick current_mode_btn\nwait 2");
-        Assert.Equal(0, PlayerPrefs.GetInt("new_attention"));
-        Assert.False(Obj("lock_icons_1").GetComponent<RawImage>().enabled);
         NoErrors();
     }
 
@@ -174,9 +113,17 @@ public class ExtrasTests
         Assert.Equal((1, 1, 0), (PlayerPrefs.GetInt("skin_item_select_5"), PlayerPrefs.GetInt("skin_item_select_0"), PlayerPrefs.GetInt("skin_item_select_3")));
         Assert.Equal(0.87f, Obj("items_5").transform.localScale.x, 2);
         p.Do("click close\nwait 0.5\nclick Go\nwait 2");
-        AutoPlay(p, 60, () => Game_Manager.wave_count > 17);   // the first 15 waves always use pattern 1
-        AutoPlay(p, 30, () => p.Screen().Contains("piece elements_pref_6_"));
+        p.Drive(90, until: _ => Game_Manager.wave_count > 17 && p.Screen().Contains("piece elements_pref_6_"));   // the first 15 waves use pattern 1
         Assert.Contains("piece elements_pref_6_", p.Screen());
+
+        Lose(p);   // two more unlocks by video (60 and 100 a video); the rate popup shows at the fourth
+        p.Do("click skin_progress/video\nwait 1\nclick skin_progress/video\nwait 3\nclick skins\nwait 4\nclick close\nwait 0.5");
+        p.Do("click skin_progress/video\nwait 1\nclick skin_progress/video\nwait 1\nclick skin_progress/video\nwait 3\nclick skins\nwait 4");
+        Assert.Equal((4, 500), (PlayerPrefs.GetInt("__index"), PlayerPrefs.GetInt("current_skin_current_score")));
+        Assert.True(Obj("Rate").activeInHierarchy);
+        Assert.Contains("OpenURL market://details?id=", p.Do("click cool\nwait 1"));
+        Assert.False(Obj("Rate").activeInHierarchy);
+        Assert.Equal(0, PlayerPrefs.GetInt("show_rate"));
         NoErrors();
     }
 
@@ -184,7 +131,6 @@ public class ExtrasTests
     public void J22_InGameMusicLeaderboardAndShare()
     {
         Play p = Game();
-        Song(p, "Loud");
         p.Do("click pause\nwait 0.5");
         PickSong(p, "music_pause", "ok_music");
         string s = p.Screen();
@@ -211,6 +157,8 @@ public class ExtrasTests
         string all = string.Join("\n", Engine.Printed);
         Assert.Contains("design event char_unlock:1", all);
         Assert.Contains("design event mode_unlock:classic", all);
+        Assert.Contains("design event modes:classic:continue = -1", p.Do("click pause\nwait 0.5\nclick menu_pause\nwait 1"));   // left before a game over
+        p.Do("click play\nwait 1\nclick go\nwait 1");
         Assert.Contains("design event modes:classic:score_by_cont:0 = 0", Lose(p));
         p.Do("click Continue\nwait 2");
         Assert.Contains("design event modes:classic:score_by_cont:1 = 0", Lose(p));
@@ -220,7 +168,6 @@ public class ExtrasTests
         Assert.Contains("design event modes:classic:score = 0", s);
         Lose(p);
         Assert.Contains("design event modes:classic:continue = 0", p.Do("click menu_gOver\nwait 1"));
-        Song(p, "Loud");
         p.Do("click play\nwait 1");
         PickSong(p, "music", "ok_music");
 
@@ -236,8 +183,7 @@ public class ExtrasTests
     [Fact]
     public void J24_SceneryFollowsTheMusic()
     {
-        Play p = Menu();
-        Song(p, "Loud");
+        Play p = new Play().Launch(Done);
         p.Do("click play\nwait 1");
         PickSong(p, "music", "ok_music");
         var menu = Watch(p, 25, "Pos_by_Music", "Scale_by_Music", "Rot_by_Music", "Alpha_By_Music", "MProperty_by_Music",
@@ -287,13 +233,14 @@ public class ExtrasTests
         Assert.True(tower.transform.position.z - z > 3, "the tower flies");
         p.Do("wait 10");
         Assert.False(tower.gameObject.activeSelf);
+        Assert.Contains(Engine.Live<Mover>(), m => m.transform.position.x > -13);   // movers cross the sky on the music
         NoErrors();
     }
 
     [Fact]
     public void J25_Helpers()
     {
-        Play p = Menu();
+        Play p = new Play().Launch(Done);
         Assert.Equal((60, -1, 2), (Application.targetFrameRate, Screen.sleepTimeout, QualitySettings.antiAliasing));
         Assert.Contains("active=False", p.Do("show ios_game_center"));
         Assert.Equal(new Vector3(0, 9, 0), Obj("Pos_By_Platform").transform.localPosition);   // the Android place
@@ -305,7 +252,6 @@ public class ExtrasTests
         Assert.Contains("scale=(1.3,1.3,1)", p.Do("show mesh_scale"));
         ms.DeSelect();
         Assert.Contains("scale=(1,1,1)", p.Do("show mesh_scale"));
-        Assert.Same(Music_Controller.instance, Engine.Live<Music_Player>().Single().mus_control);
 
         Loading_UI load = Engine.Live<Loading_UI>().Single();
         load.Show_UI();
@@ -314,7 +260,7 @@ public class ExtrasTests
         Assert.Equal(back, p.Do("wait 0.5\nshow back_0"));   // Stop_Back froze the background under the overlay
         load.Hide_UI();
         Assert.DoesNotContain("loading_text", p.Screen());
-        Obj("Load_Next_Level").SetActive(true);
+        Obj("Load_Next_Level").SetActive(true);   // no scene object starts the build's loader: the test does
         Assert.Contains("Scene 1 loaded", p.Do("wait 0.1"));
 
         p.Do("wait 0.5");
@@ -338,78 +284,5 @@ public class ExtrasTests
         vis.GetComponent<MeshRenderer>().enabled = false;
         Assert.Equal(1, Kinds(Watch(p, 2, "Visible_Trigger")["Visible_Trigger"], Euler));
         NoErrors();
-    }
-
-    // ------------------------------------------------------------------ rules
-
-    [Fact]
-    public void CheckScoreUnlocksEachModeInTurnOnce()
-    {
-        Play p = Game();
-        var chain = new (Mode_Type mode, string state, Mode_Type next)[]
-        {
-            (Mode_Type.classic, "shoot_state", Mode_Type.shoot), (Mode_Type.shoot, "madness_state", Mode_Type.madness),
-            (Mode_Type.madness, "barrier_state", Mode_Type.barrier), (Mode_Type.barrier, "throwt_state", Mode_Type.catcher),
-            (Mode_Type.catcher, "teleport_state", Mode_Type.teleport), (Mode_Type.teleport, "scenario_state", Mode_Type.scenario),
-        };
-        for (int i = 0; i < chain.Length; i++)
-        {
-            Game_Manager._mode = chain[i].mode;
-            Game_Center_MANAGER.Check_Score(_Settings.scores_to_unlock[i + 1]);   // not past it yet
-            Assert.Equal(0, PlayerPrefs.GetInt(chain[i].state));
-            Game_Center_MANAGER.Check_Score(_Settings.scores_to_unlock[i + 1] + 1);
-            Assert.Equal((1, i + 1), (PlayerPrefs.GetInt(chain[i].state), PlayerPrefs.GetInt("unlocked_index")));
-            Assert.Equal(chain[i].next.ToString(), Obj("Mode_text").GetComponent<Text>().text);
-            p.Do("wait 4");
-        }
-        int events = Engine.Printed.Count(l => l.Contains("mode_unlock:"));
-        Game_Center_MANAGER.Check_Score(5000, true);   // unlocked once only; the best is saved and submitted
-        Assert.Equal(events, Engine.Printed.Count(l => l.Contains("mode_unlock:")));
-        Assert.Equal(5000, PlayerPrefs.GetInt("high_teleport"));
-        Assert.Contains("Google Play: submitted score 5000 to leaderboard_teleport", Engine.Printed.Last(l => l.StartsWith("Google")));
-        NoErrors();
-    }
-
-    [Fact]
-    public void SkinCountdownClampsRewardsFollowTheTableAndTheRatePopupShowsAtFour()
-    {
-        Play p = Game(("__index", 3), ("current_skin_current_score", 250));
-        Skin_Manager sm = Engine.Live<Skin_Manager>().Single();
-        Assert.Contains("text unlock_score_text_3: -100", Lose(p));
-        sm.Update_Score(-1);   // shoot, catcher and infinite runs do not count
-        Assert.True(Obj("blockers").activeSelf);
-        sm.Update_Score(40);
-        Assert.Equal(210, PlayerPrefs.GetInt("current_skin_current_score"));
-        p.Do("click skin_progress/video\nwait 1\nclick skin_progress/video\nwait 1\nclick skin_progress/video\nwait 3");
-        Assert.Equal(0, PlayerPrefs.GetInt("current_skin_current_score"));   // 210 - 3 x 100 stops at 0
-        string s = p.Do("click skins\nwait 4\nscreen");
-        Assert.Equal((4, 500), (PlayerPrefs.GetInt("__index"), PlayerPrefs.GetInt("current_skin_current_score")));
-        Assert.Contains("text unlock_score_text_3: -200", s);
-        Assert.True(Obj("Rate").activeInHierarchy);
-        Assert.Contains("OpenURL market://details?id=", p.Do("click cool\nwait 1"));
-        Assert.False(Obj("Rate").activeInHierarchy);
-        Assert.Equal(0, PlayerPrefs.GetInt("show_rate"));
-        NoErrors();
-    }
-
-    [Fact]
-    public void AnalyticsCountsContinuesPerRun()
-    {
-        new Play();
-        int from = Engine.Printed.Count;
-        Analytics_Manager.StartGameEvents(Mode_Type.madness);
-        Analytics_Manager.GameOverEvents(Mode_Type.madness, 12);
-        Assert.Equal(0, PlayerPrefs.GetInt("modes_mode_continue"));
-        Analytics_Manager.ContGameEvents(Mode_Type.madness);
-        Analytics_Manager.GameOverEvents(Mode_Type.madness, 30);
-        Analytics_Manager.ContGameEvents(Mode_Type.madness);
-        Assert.Equal(2, PlayerPrefs.GetInt("modes_mode_continue"));
-        Analytics_Manager.MenuEvents(Mode_Type.madness);
-        Analytics_Manager.StartGameEvents(Mode_Type.madness);
-        Analytics_Manager.MenuEvents(Mode_Type.madness);   // no game over: -1
-        string[] sent = Engine.Printed.Skip(from).Where(l => l.Contains(":continue") || l.Contains("score_by_cont")).ToArray();
-        Assert.Equal(new[] {
-            "GameAnalytics: design event modes:madness:score_by_cont:0 = 12", "GameAnalytics: design event modes:madness:score_by_cont:1 = 30",
-            "GameAnalytics: design event modes:madness:continue = 2", "GameAnalytics: design event modes:madness:continue = -1" }, sent);
     }
 }

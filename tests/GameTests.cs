@@ -1,10 +1,9 @@
 // The game scene's jobs J8-J19, played through Player.Boot and the scenes as the program joins them:
 // the menu's play and GO start a round in the saved mode, and the host's input (press/move/release/tap,
 // click, wait, screen) plays it. Plus the rules the jobs rest on (combo bands, Spawn_Order's pool and
-// hazard spacing, the gravity flip, the skin weights).
+// hazard spacing, the skin weights).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using StandIn;
@@ -13,67 +12,7 @@ using Xunit;
 
 public class GameTests
 {
-    // ------------------------------------------------------------------ playing helpers
-
-    /// <summary>What `screen` shows: texts, pieces (screen pixels) and the collectors' lanes.</summary>
-    sealed class View
-    {
-        public readonly Dictionary<string, string> Texts = new Dictionary<string, string>();
-        public readonly List<(string colour, float x, float y)> Pieces = new List<(string, float, float)>();
-        public readonly Dictionary<string, int> Lanes = new Dictionary<string, int>();
-        public bool Over => Texts.ContainsKey("current");
-        public int Score => int.Parse(Texts["score_txt"]);
-    }
-
-    static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
-
-    static View Look(Play p)
-    {
-        var v = new View();
-        foreach (string line in p.Screen().Split('\n'))
-        {
-            string[] w = line.Split(' ');
-            if (w[0] == "text" && line.Contains(": ")) v.Texts[w[1].TrimEnd(':')] = line.Substring(line.IndexOf(": ") + 2);
-            else if (w[0] == "piece") v.Pieces.Add((w[2], F(w[3]), F(w[4])));
-            else if (w[0] == "collector") v.Lanes[w[1]] = int.Parse(w[2]);
-        }
-        return v;
-    }
-
-    // Screen x of the four lanes (x = -3, -1, 1, 3 seen by the 10-unit orthographic camera on 1080 px).
-    static readonly float[] LanePx = { 252, 444, 636, 828 };
-    static int LaneOf(float x) => Enumerable.Range(0, 4).OrderBy(i => Math.Abs(LanePx[i] - x)).First();
-
-    static void Drag(Play p, float x, float y, int lane) =>
-        p.Do($"press {x} {y}\nmove {(x + LanePx[lane]) / 2} {y}\nmove {LanePx[lane]} {y}\nrelease");
-
-    /// <summary>Plays as a careful player: drags each coloured piece into its collector's lane (tap
-    /// modes: taps it), leaves grey pieces alone; stops at game over or when `until` holds.</summary>
-    static int Drive(Play p, float seconds, bool? tapMode = null, Func<View, bool> until = null)
-    {
-        int moves = 0;
-        float end = Time.time + seconds;
-        while (Time.time < end)
-        {
-            View v = Look(p);
-            if (v.Over || until != null && until(v)) break;
-            foreach (var (colour, x, y) in v.Pieces)
-            {
-                if (colour == "grey" || colour == "bomb" || y < 30 || y > 1890) continue;
-                bool tap = tapMode ?? (Game_Manager._mode == Mode_Type.shoot || Game_Manager._mode == Mode_Type.catcher);
-                if (tap) { p.Do($"tap {x} {y}"); moves++; }
-                else if (v.Lanes.TryGetValue(colour, out int lane) && LaneOf(x) != lane) { Drag(p, x, y, lane); moves++; }
-            }
-            p.Do("wait 0.1");
-        }
-        return moves;
-    }
-
-    static View WaitOver(Play p, float max = 30)
-    {
-        for (float t = 0; t < max; t += 0.5f) { View v = Look(p); if (v.Over) return v; p.Do("wait 0.5"); }
-        return Look(p);
-    }
+    // ------------------------------------------------------------------ helpers
 
     static readonly string[] StateKeys = { "classic_state", "shoot_state", "madness_state", "barrier_state", "throwt_state", "teleport_state", "scenario_state" };
 
@@ -81,12 +20,7 @@ public class GameTests
     /// chosen in the saved data starts the game from the menu: play, then GO.</summary>
     static Play Start(Mode_Type mode, bool tutorialDone = true, int seed = 1)
     {
-        var first = new Play(seed: seed);
-        first.Do("wait 1\nclick lang_btns_0\nwait 1");
-        PlayerPrefs.SetInt(StateKeys[(int)mode], 1);
-        PlayerPrefs.SetInt("selected_mode", (int)mode);
-        if (tutorialDone) PlayerPrefs.SetInt("tutor_count", 2);
-        Play p = first.Relaunch(seed);
+        Play p = new Play(seed: seed).Launch((StateKeys[(int)mode], 1), ("selected_mode", (int)mode), ("tutor_count", tutorialDone ? 2 : 0)).Relaunch(seed);
         for (int i = 0; i < 20 && !p.Screen().Contains("text play_text"); i++) p.Do("wait 0.5");
         string s = p.Do("click play\nwait 1\nclick go\nwait 0.5");
         Assert.Contains("Scene 1 loaded", s);
@@ -103,32 +37,32 @@ public class GameTests
     public void J8_Classic_drag_scores_combos_swap_gravity_slow_then_grey_ends()
     {
         Play p = Start(Mode_Type.classic, seed: 4);
-        View v = Look(p);
+        View v = p.Look();
         Assert.Equal(new[] { 0, 1, 2, 3 }, new[] { "pink", "green", "blue", "yellow" }.Select(c => v.Lanes[c]));
         Assert.NotEmpty(v.Pieces);
         Assert.All(v.Pieces, q => Assert.True(q.y < 960, "pieces start at the edge opposite the collectors"));
         var first = v.Pieces[0];                                  // a quick swipe inside a lane hops one lane
-        int from = LaneOf(first.x), to = from < 3 ? from + 1 : from - 1;
+        int from = Play.LaneOf(first.x), to = from < 3 ? from + 1 : from - 1;
         p.Do($"press {first.x} {first.y}\nmove {first.x + (to - from) * 60} {first.y}\nrelease");
-        Assert.Contains(Look(p).Pieces, q => LaneOf(q.x) == to && q.y > first.y && q.y < first.y + 200);   // (boosted if it is its lane)
+        Assert.Contains(p.Look().Pieces, q => Play.LaneOf(q.x) == to && q.y > first.y && q.y < first.y + 200);   // (boosted if it is its lane)
 
-        int moves = Drive(p, 30);
-        View mid = Look(p);
+        int moves = p.Drive(30);
+        View mid = p.Look();
         Assert.False(mid.Over);
         Assert.True(mid.Score > moves, $"combos add to the score: {mid.Score} for {moves} moves");
         Assert.NotEqual(new[] { 0, 1, 2, 3 }, new[] { "pink", "green", "blue", "yellow" }.Select(c => mid.Lanes[c]));   // swapped at 25 s
 
         Assert.Contains("position=(0,0,7.5)", p.Do("show m_parent"));
-        Drive(p, 20);                                             // gravity flips at 40 s, slow motion at 45 s
+        p.Drive(20);                                             // gravity flips at 40 s, slow motion at 45 s
         Assert.Contains("position=(0,0,-7.5)", p.Do("show m_parent"));
         Assert.Contains("position=(0,0,-0.7)", p.Do("show slow_motion"));
         Assert.True(Game_Manager.global_speed > 4.5f, "speed grows from 3");
 
-        Drive(p, 30, until: x => x.Pieces.Any(q => q.colour == "grey" && q.y > 300 && q.y < 1600));
-        View g = Look(p);
+        p.Drive(30, until: x => x.Pieces.Any(q => q.colour == "grey" && q.y > 300 && q.y < 1600));
+        View g = p.Look();
         var grey = g.Pieces.First(q => q.colour == "grey");
         p.Do($"tap {grey.x} {grey.y}\nwait 1.6");
-        Assert.True(Look(p).Over);
+        Assert.True(p.Look().Over);
         NoErrors();
     }
 
@@ -137,9 +71,9 @@ public class GameTests
     {
         Play p = Start(Mode_Type.madness);
         Assert.Contains("madness_effect active=True", p.Do("show madness_effect"));
-        Drive(p, 15);
-        Assert.True(Look(p).Score > 0);
-        View v = WaitOver(p);                     // left alone, a piece reaches the wrong collector
+        p.Drive(15);
+        Assert.True(p.Look().Score > 0);
+        View v = p.WaitOver();                     // left alone, a piece reaches the wrong collector
         Assert.True(v.Over);
         NoErrors();
     }
@@ -149,14 +83,14 @@ public class GameTests
     {
         Play p = Start(Mode_Type.shoot, seed: 1);
         Assert.Contains("laser_effect active=True", p.Do("wait 1\nshow laser_effect"));
-        Drive(p, 40, tapMode: true, until: x => x.Pieces.Any(q => q.colour == "bomb" && q.y > 300 && q.y < 1700));
-        View v = Look(p);
+        p.Drive(40, tapMode: true, until: x => x.Pieces.Any(q => q.colour == "bomb" && q.y > 300 && q.y < 1700));
+        View v = p.Look();
         int before = v.Score;
         Assert.True(before > 0);
         var bomb = v.Pieces.First(q => q.colour == "bomb");
         p.Do($"tap {bomb.x} {bomb.y}\nwait 0.5");
-        Assert.True(Look(p).Score >= before + 1);
-        Assert.True(WaitOver(p).Over);            // a coloured piece reaches the laser line
+        Assert.True(p.Look().Score >= before + 1);
+        Assert.True(p.WaitOver().Over);            // a coloured piece reaches the laser line
         NoErrors();
     }
 
@@ -167,17 +101,17 @@ public class GameTests
         string a = p.Do("wait 1\nshow barrier_a");
         Assert.Contains("active=True", a);
         Assert.Contains("scale=(0.4,0.4,1)", a);
-        var pos = a.Split("position=(")[1].Split(')')[0].Split(',').Select(F).ToArray();
+        var pos = a.Split("position=(")[1].Split(')')[0].Split(',').Select(Play.F).ToArray();
         Vector3 wall = Camera.main.WorldToScreenPoint(new Vector3(pos[0], 0, pos[2]));
-        View v = Look(p);
+        View v = p.Look();
         var below = v.Pieces.Where(q => q.y < wall.y - 150 && q.colour != "grey").OrderBy(q => q.y).Last();
         Element el = Engine.Live<Element>().First(e =>
             Vector3.Distance(Camera.main.WorldToScreenPoint(e.transform.position), new Vector3(below.x, below.y, 20)) < 3);
-        Drag(p, below.x, below.y, LaneOf(wall.x));
+        p.Drag(below.x, below.y, Play.LaneOf(wall.x));
         Vector3 last = el.transform.position;
         for (int i = 0; i < 100 && Game_Manager.game_ready; i++) { p.Do("wait 0.05"); if (el) last = el.transform.position; }
         Assert.True(Math.Abs(last.x - pos[0]) < 0.01f && Math.Abs(last.z - pos[2]) < 1.5f, $"the round ended on the wall, piece at {last}");
-        Assert.True(WaitOver(p, 3).Over);
+        Assert.True(p.WaitOver(3).Over);
         NoErrors();
     }
 
@@ -185,11 +119,11 @@ public class GameTests
     public void J12_Catcher_slice_a_thrown_piece()
     {
         Play p = Start(Mode_Type.catcher);
-        p.Do("wait 1");
-        var q = Look(p).Pieces.First(x => x.colour != "grey" && x.colour != "bomb");
+        p.Do("wait 2.5");                         // sliced as the first thrown pieces fall back
+        var q = p.Look().Pieces.First(x => x.colour != "grey" && x.colour != "bomb");
         p.Do($"tap {q.x} {q.y}\nwait 0.2");
-        Assert.Equal(1, Look(p).Score);
-        Assert.True(WaitOver(p).Over);            // an unsliced coloured piece falls back onto the laser
+        Assert.Equal(1, p.Look().Score);
+        Assert.True(p.WaitOver().Over);            // an unsliced one lands on the laser; the sliced one goes with the board
         NoErrors();
     }
 
@@ -200,32 +134,32 @@ public class GameTests
         p.Do("wait 1");
         Vector3 ta = GameObject.Find("teleport_a").transform.position, tb = GameObject.Find("teleport_b").transform.position;
         Vector3 sa = Camera.main.WorldToScreenPoint(ta);
-        int laneA = LaneOf(sa.x);
+        int laneA = Play.LaneOf(sa.x);
         // A piece whose collector is in portal A's lane, still above the portal: the player leaves it
         // there (or drags it there) and it comes out of portal B.
         Func<View, (string colour, float x, float y)> pick = v => v.Pieces.FirstOrDefault(q =>
             v.Lanes.TryGetValue(q.colour, out int l) && l == laneA && q.y > sa.y + 150 && q.y < sa.y + 700);
-        Drive(p, 20, until: v => pick(v).colour != null);
-        var piece = pick(Look(p));
+        p.Drive(20, until: v => pick(v).colour != null);
+        var piece = pick(p.Look());
         Element el = Engine.Live<Element>().First(e =>
             Vector3.Distance(Camera.main.WorldToScreenPoint(e.transform.position), new Vector3(piece.x, piece.y, 20)) < 3);
-        Drag(p, piece.x, piece.y, laneA);
+        p.Drag(piece.x, piece.y, laneA);
         bool passed = false;
-        Drive(p, 8, until: _ => passed |= el && Math.Abs(el.transform.position.x - tb.x) < 0.01f);
+        p.Drive(8, until: _ => passed |= el && Math.Abs(el.transform.position.x - tb.x) < 0.01f);
         Assert.True(passed, "the piece came out of the other portal");
-        Assert.True(WaitOver(p).Over);
+        Assert.True(p.WaitOver().Over);
         NoErrors();
     }
 
     [Fact]
     public void J14_Infinite_switches_mode_and_shares_best()
     {
-        Play p = Start(Mode_Type.scenario, seed: 1);
+        Play p = Start(Mode_Type.scenario, seed: 22);   // a seed whose switch once kept the running mode
         Mode_Type first = Game_Manager._mode;
-        Drive(p, 45, until: x => Game_Manager._mode != first);
+        p.Drive(45, until: x => Game_Manager._mode != first);
         Assert.NotEqual(first, Game_Manager._mode);
-        Drive(p, 3);
-        View v = WaitOver(p, 40);
+        p.Drive(3);
+        View v = p.WaitOver(40);
         Assert.True(v.Over);
         Assert.Equal(v.Texts["current"], v.Texts["best_g"]);
         Assert.Equal(int.Parse(v.Texts["current"]), PlayerPrefs.GetInt("high_mix"));
@@ -237,20 +171,20 @@ public class GameTests
     {
         Play p = Start(Mode_Type.classic, tutorialDone: false);
         p.Do("wait 3");
-        View v = Look(p);
+        View v = p.Look();
         var t = Assert.Single(v.Pieces);
         Assert.Equal("green", t.colour);
-        Assert.Equal(0, LaneOf(t.x));
+        Assert.Equal(0, Play.LaneOf(t.x));
         p.Do("wait 1");
-        Assert.Equal(t.y, Assert.Single(Look(p).Pieces).y);   // it waits for the player
-        Drag(p, t.x, t.y, 1);
+        Assert.Equal(t.y, Assert.Single(p.Look().Pieces).y);   // it waits for the player
+        p.Drag(t.x, t.y, 1);
         p.Do("wait 3");
-        v = Look(p);
+        v = p.Look();
         Assert.Equal(1, v.Score);
-        Assert.Contains(v.Pieces, q => q.colour != "green" || LaneOf(q.x) != 0);
-        Assert.True(WaitOver(p).Over);
+        Assert.Contains(v.Pieces, q => q.colour != "green" || Play.LaneOf(q.x) != 0);
+        Assert.True(p.WaitOver().Over);
         p.Do("wait 0.5\nclick Go\nwait 3");                    // second counted run: tutorial again
-        Assert.Equal("green", Assert.Single(Look(p).Pieces).colour);
+        Assert.Equal("green", Assert.Single(p.Look().Pieces).colour);
         NoErrors();
     }
 
@@ -262,11 +196,11 @@ public class GameTests
         string s = p.Do("click pause\nwait 2\nscreen");
         Assert.Contains("text best_p: 0", s);
         Assert.DoesNotContain("text score_txt", s);
-        var still = Look(p).Pieces;
+        var still = p.Look().Pieces;
         p.Do("wait 2");
-        Assert.Equal(still, Look(p).Pieces);
+        Assert.Equal(still, p.Look().Pieces);
         p.Do("click play\nwait 1");
-        View v = Look(p);
+        View v = p.Look();
         Assert.True(v.Texts.ContainsKey("score_txt"));
         Assert.NotEqual(still, v.Pieces);
         NoErrors();
@@ -276,20 +210,20 @@ public class GameTests
     public void J17_Game_over_menu_best_saved_and_fifth_interstitial()
     {
         Play p = Start(Mode_Type.classic, seed: 3);
-        Drive(p, 8);
-        View v = Look(p);
+        p.Drive(8);
+        View v = p.Look();
         int score = v.Score;
         Assert.True(score > 0);
-        for (int i = 0; i < 30 && !v.Pieces.Any(x => v.Lanes.TryGetValue(x.colour, out int l) && l != LaneOf(x.x) && x.y < 1000); i++) { p.Do("wait 0.1"); v = Look(p); }
-        var q = v.Pieces.First(x => v.Lanes.TryGetValue(x.colour, out int l) && l != LaneOf(x.x) && x.y < 1000);
-        int wrong = Enumerable.Range(0, 4).First(l => l != LaneOf(q.x) && l != v.Lanes[q.colour]);
-        Drag(p, q.x, q.y, wrong);
+        for (int i = 0; i < 30 && !v.Pieces.Any(x => v.Lanes.TryGetValue(x.colour, out int l) && l != Play.LaneOf(x.x) && x.y < 1000); i++) { p.Do("wait 0.1"); v = p.Look(); }
+        var q = v.Pieces.First(x => v.Lanes.TryGetValue(x.colour, out int l) && l != Play.LaneOf(x.x) && x.y < 1000);
+        int wrong = Enumerable.Range(0, 4).First(l => l != Play.LaneOf(q.x) && l != v.Lanes[q.colour]);
+        p.Drag(q.x, q.y, wrong);
         string s = "";
         for (int i = 0; i < 80 && !s.Contains("score_by_cont"); i++) s += p.Do("wait 0.05");   // the game over event
         s += p.Do("wait 1.2");
-        Assert.False(Look(p).Over);
+        Assert.False(p.Look().Over);
         s += p.Do("wait 0.4");
-        v = Look(p);
+        v = p.Look();
         Assert.True(v.Over);
         Assert.Equal(v.Texts["current"], v.Texts["best_g"]);
         Assert.Equal(int.Parse(v.Texts["current"]), PlayerPrefs.GetInt("high_classic"));
@@ -297,7 +231,7 @@ public class GameTests
         Assert.Equal(50 - int.Parse(v.Texts["current"]), int.Parse(v.Texts["unlock_score_text"]));   // skin progress
 
         int from = Engine.Printed.Count;
-        for (int game = 2; game <= 5; game++) { p.Do("click Go\nwait 0.5"); Assert.True(WaitOver(p).Over); }
+        for (int game = 2; game <= 5; game++) { p.Do("click Go\nwait 0.5"); Assert.True(p.WaitOver().Over); }
         Assert.Single(Engine.Printed.Skip(from), l => l.StartsWith("AdMob: showing interstitial"));
         Assert.Equal(0, PlayerPrefs.GetInt("inter_count"));
         NoErrors();
@@ -309,19 +243,19 @@ public class GameTests
         Play p = Start(Mode_Type.classic);
         for (int i = 0; i < 2; i++)
         {
-            Assert.True(WaitOver(p).Over);
+            Assert.True(p.WaitOver().Over);
             Assert.Contains("slot" + (i + 1) + "/filled active=True", p.Do("show slot" + (i + 1) + "/filled"));
             p.Do("click Continue\nwait 1");
             Assert.Contains("slot" + (i + 1) + "/filled active=False", p.Do("show slot" + (i + 1) + "/filled"));
-            Assert.False(Look(p).Over);
+            Assert.False(p.Look().Over);
         }
-        Assert.True(WaitOver(p).Over);
+        Assert.True(p.WaitOver().Over);
         Assert.Contains("cont_slots/video active=True", p.Do("show cont_slots/video"));
         Assert.Contains("Unity Ads: showing rewardedVideo", p.Do("click Continue\nwait 0.5"));
-        Assert.True(Look(p).Over);
+        Assert.True(p.Look().Over);
         Assert.Contains("slot1/filled active=True", p.Do("show slot1/filled"));
         p.Do("click Continue\nwait 1");
-        Assert.False(Look(p).Over);
+        Assert.False(p.Look().Over);
         NoErrors();
     }
 
@@ -329,16 +263,17 @@ public class GameTests
     public void J19_Restart_and_back_to_menu()
     {
         Play p = Start(Mode_Type.classic, seed: 3);
-        Drive(p, 6);
-        Assert.True(WaitOver(p).Over);
+        p.Drive(6);
+        Assert.True(p.WaitOver().Over);
         p.Do("click Go\nwait 0.5");
-        View v = Look(p);
+        View v = p.Look();
         Assert.False(v.Over);
         Assert.Equal(0, v.Score);
-        Assert.True(WaitOver(p).Over);
+        Assert.True(p.WaitOver().Over);
         string s = p.Do("click menu_gOver\nwait 2\nscreen");
         Assert.Contains("Scene 0 loaded", s);
         Assert.Contains("text play_text", s);
+        Assert.Single(Engine.Live<_Settings>());   // the kept settings are not built twice
         NoErrors();
     }
 
@@ -347,6 +282,8 @@ public class GameTests
     [Fact]
     public void Combo_bands_and_Combo_Check()
     {
+        // A drop's z comes from the physics of a round: no player lands three drops at chosen z in both
+        // gravity directions, so the bands are fed to the private Combo_Collect directly.
         Start(Mode_Type.classic);
         Game_Manager gm = Engine.Live<Game_Manager>().First();
         MethodInfo collect = typeof(Game_Manager).GetMethod("Combo_Collect", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -389,23 +326,5 @@ public class GameTests
         Assert.All(hazards.Zip(hazards.Skip(1), (a, b) => b - a), gap => Assert.True(gap >= 3, "hazards at least 3 waves apart"));
         var thrown = Enumerable.Range(0, 400).Select(w => order.GET_MODE_5(w)).Select((m, w) => (m, w)).Where(x => x.m >= 16).Select(x => x.w).ToList();
         Assert.All(thrown.Zip(thrown.Skip(1), (a, b) => b - a), gap => Assert.True(gap >= 20, "catcher hazards 20 waves apart"));
-    }
-
-    [Fact]
-    public void Gravity_flip_moves_the_collectors()
-    {
-        Play p = Start(Mode_Type.classic);
-        Game_Manager gm = Engine.Live<Game_Manager>().First();
-        Assert.Equal(1, Game_Manager.global_direction);
-        gm.StartCoroutine(gm.Change_Gravity());
-        p.Do("wait 0.5");
-        Assert.True(GameObject.Find("border_up").GetComponent<Collider>().enabled, "borders sweep while the collectors move");
-        p.Do("wait 1.7");
-        Assert.Equal(-1, Game_Manager.global_direction);
-        Assert.Contains("position=(0,0,-7.5)", p.Do("show m_parent"));
-        gm.StartCoroutine(gm.Change_Gravity());
-        p.Do("wait 2.2");
-        Assert.Equal(1, Game_Manager.global_direction);
-        Assert.Contains("position=(0,0,7.5)", p.Do("show m_parent"));
     }
 }

@@ -1,6 +1,5 @@
 // The menu jobs J1-J7 through scene 0 as a player drives it, and the rules they rest on.
 using System;
-using System.IO;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -9,15 +8,6 @@ using Xunit;
 
 public class MenuTests
 {
-    /// <summary>A first launch that picks German and waits for the main menu; prefs, if given, are set before the first frame.</summary>
-    static Play German(params (string key, int value)[] prefs)
-    {
-        var p = new Play();
-        foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
-        p.Do("wait 1\nclick lang_btns_1\nwait 9");
-        return p;
-    }
-
     static Vector3 Scale(string name) => GameObject.Find(name).transform.localScale;
 
     [Fact]
@@ -55,7 +45,7 @@ public class MenuTests
     [Fact]
     public void J2_Options()
     {
-        var p = German();
+        var p = new Play().Launch();
         p.Do("click options\nwait 1\nclick sound_toggle\nclick music_toggle");
         Assert.True(Audio_Manager.a_sources_static.All(a => a.mute) && Music_Controller.instance.a_source.mute);
         p.Do("click sound_toggle\nclick music_toggle");
@@ -84,7 +74,7 @@ public class MenuTests
     [Fact]
     public void J3_PlayScreen()
     {
-        var p = German(("high_classic", 42));
+        var p = new Play().Launch(("high_classic", 42));
         string s = p.Do("click play\nwait 1\nscreen");
         Assert.Contains("text current_mode_text: KLASSISCH", s);
         Assert.Contains("text best_score: 42", s);
@@ -103,7 +93,7 @@ public class MenuTests
     [Fact]
     public void J3_UnlockedInfiniteAndPendingUnlock()
     {
-        var p = German(("scenario_state", 1), ("shoot_state", 1), ("new_attention", 1), ("unlocked_index", 1));
+        var p = new Play().Launch(("scenario_state", 1), ("shoot_state", 1), ("new_attention", 1), ("unlocked_index", 1), ("high_mix", 77));
         p.Do("click play\nwait 1\nclick current_mode_btn\nwait 2");
         Assert.Equal(0, PlayerPrefs.GetInt("new_attention"));
         Assert.False(GameObject.Find("lock_icons_1").GetComponent<RawImage>().enabled);
@@ -111,32 +101,28 @@ public class MenuTests
         Assert.Contains("text current_mode_text: ENDLOS", p.Do("click modes_6\nwait 1\nscreen"));
         Assert.True(_Settings.scenario_enabled);
         Assert.Equal((int)Mode_Type.scenario, PlayerPrefs.GetInt("selected_mode"));
-        Assert.Empty(Engine.Errors);
-    }
 
-    static void Song(string path, float seconds)
-    {
-        const int rate = 22050;
-        int n = (int)(seconds * rate);
-        using var w = new BinaryWriter(File.Create(path));
-        w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray());
-        w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
-        w.Write("data".ToCharArray()); w.Write(n * 2);
-        for (int i = 0; i < n; i++) w.Write((short)(8000 * Math.Sin(2 * Math.PI * 60 * i / rate)));
+        p = p.Relaunch();                                  // Infinite's best shows on the next launch
+        Assert.Contains("text best_score: 77", p.Do("wait 10\nclick play\nwait 1\nscreen"));
+        p.Do("click current_mode_btn\nwait 1\nclick modes_0\nwait 1\nclick go\nwait 1");
+        Assert.Equal((Mode_Type.classic, Mode_Type.classic), (_Settings.Get_Selected_Mode(), Game_Manager._mode));
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
     public void J4_CustomMusic()
     {
-        var p = German();
-        string dir = Directory.CreateDirectory(Path.Combine(p.Storage, "emulated", "0", "Music")).FullName;
-        Song(Path.Combine(dir, "Night Drive.wav"), 12);   // 529244 bytes
-        Song(Path.Combine(dir, "tiny.wav"), 1);
+        var p = new Play().Launch();
+        p.Song("Night Drive", 12);   // 529244 bytes
+        p.Song("tiny", 1);
         p.Do("click play\nwait 1\nclick music\nwait 1");
         Assert.Contains("Permission READ_EXTERNAL_STORAGE requested", p.Do("click ok_music\nwait 1"));
         string s = p.Do("click ok_music\nwait 1.5\nscreen");
         Assert.Contains("text name: Night Drive", s);
         Assert.DoesNotContain("tiny", s);
+        for (int i = 0; i < 3; i++)   // closed three times without a pick: no pick is spent
+            s = p.Do("click media_close\nwait 1\nscreen\nclick music\nwait 1\nclick ok_music\nwait 1.5");
+        Assert.Contains("text music_count: 5/5", s);
         p.Do("click item_prefab(Clone)\nwait 0.5");
         AudioSource a = Music_Controller.instance.a_source;
         Assert.True(a.isPlaying && Math.Abs(a.clip.length - 12) < 0.01f);
@@ -151,7 +137,7 @@ public class MenuTests
     [Fact]
     public void J4_NoPicksLeft_VideoGiftOpensTheList()
     {
-        var p = German(("music_count", 0));
+        var p = new Play().Launch(("music_count", 0));
         string s = p.Do("click play\nwait 1\nclick music\nwait 1\nscreen");
         Assert.DoesNotContain("music_slots", s);
         Assert.Contains("text video_text: VIDEO ANSEHEN", s);
@@ -167,7 +153,7 @@ public class MenuTests
     [Fact]
     public void J5_OfferOpensAndClosesBack()
     {
-        var p = German();
+        var p = new Play().Launch();
         string s = p.Do("click no_ads\nwait 1\nscreen");
         Assert.Contains("text offer_title: PREMIUM", s);
         Assert.DoesNotContain("play_text", s);
@@ -185,7 +171,7 @@ public class MenuTests
     [Fact]
     public void J6_LinksAndClearData()
     {
-        var p = German();
+        var p = new Play().Launch();
         string s = p.Do("click rate\nclick our_games\nclick btn_1");
         string[] urls = s.Split('\n').Where(l => l.StartsWith("OpenURL ")).ToArray();
         Assert.Equal(3, urls.Length);
@@ -202,23 +188,11 @@ public class MenuTests
     [Fact]
     public void J7_GoLoadsTheGameInTheChosenMode()
     {
-        var p = German(("shoot_state", 1));
+        var p = new Play().Launch(("shoot_state", 1));
         p.Do("click play\nwait 1\nclick current_mode_btn\nwait 1\nclick modes_1\nwait 1");
         Assert.Contains("Scene 1 loaded", p.Do("click go\nwait 1"));
         Assert.Equal(1, Engine.ActiveScene);
         Assert.Equal(Mode_Type.shoot, _Settings.Get_Selected_Mode());
-        Assert.Empty(Engine.Errors);
-    }
-
-    [Fact]
-    public void BackFromTheGameGoesStraightToTheMainMenu()
-    {
-        var p = German();
-        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
-        string s = p.Do("wait 1\nscreen");
-        Assert.Contains("text play_text: SPIELEN", s);
-        Assert.DoesNotContain("lang_btns", s);
-        Assert.Single(Engine.Live<_Settings>());
         Assert.Empty(Engine.Errors);
     }
 
