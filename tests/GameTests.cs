@@ -274,6 +274,7 @@ public class GameTests
         Assert.Contains("Scene 0 loaded", s);
         Assert.Contains("text play_text", s);
         Assert.Single(Engine.Live<_Settings>());   // the kept settings are not built twice
+        Assert.DoesNotContain("AdMob: initialized", s);   // nor started again
         NoErrors();
     }
 
