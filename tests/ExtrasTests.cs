@@ -62,8 +62,6 @@ public class ExtrasTests
         ScaleX = @"scale=\(([-\d.]+)", ScaleY = @"scale=\([-\d.]+,([-\d.]+)", Euler = @"euler=\(([^)]*)\)",
         Alpha = @"sprite color=\([^)]*,([-\d.]+)\)", Ambient = @"_AmbientPower=([-\d.]+)";
 
-    static void NoErrors() => Assert.Empty(Engine.Errors);
-
     static GameObject Obj(string name) => Engine.SceneObjects().First(o => o.name == name);
 
     // ------------------------------------------------------------------ J20-J25
@@ -84,7 +82,7 @@ public class ExtrasTests
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Music_Controller.instance.filter_a.enabled);
         Assert.DoesNotContain("Mode_text", p.Screen());
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -124,7 +122,7 @@ public class ExtrasTests
         Assert.Contains("OpenURL market://details?id=", p.Do("click cool\nwait 1"));
         Assert.False(Obj("Rate").activeInHierarchy);
         Assert.Equal(0, PlayerPrefs.GetInt("show_rate"));
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -147,7 +145,7 @@ public class ExtrasTests
         Assert.Matches(@"Share: .+: .+ https://play\.google\.com/store/apps/details\?id=\S+ \[image\]", p.Do("click share"));
         p.Do("click music_gOver\nwait 0.5\nclick _close_music\nwait 0.5");
         Assert.Contains("text current: ", p.Screen());   // back on the game over menu
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -177,7 +175,7 @@ public class ExtrasTests
         Assert.Contains("design event music_choose = 1", s);
         Assert.DoesNotContain("char_unlock", s);
         Assert.Equal(0, PlayerPrefs.GetInt("music_choose"));
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -234,7 +232,7 @@ public class ExtrasTests
         p.Do("wait 10");
         Assert.False(tower.gameObject.activeSelf);
         Assert.Contains(Engine.Live<Mover>(), m => m.transform.position.x > -13);   // movers cross the sky on the music
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -283,6 +281,6 @@ public class ExtrasTests
         Assert.Equal(2, Kinds(Watch(p, 2, "Visible_Trigger")["Visible_Trigger"], Euler));
         vis.GetComponent<MeshRenderer>().enabled = false;
         Assert.Equal(1, Kinds(Watch(p, 2, "Visible_Trigger")["Visible_Trigger"], Euler));
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 }

@@ -27,8 +27,6 @@ public class GameTests
         return p;
     }
 
-    static void NoErrors() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
-
     static T Field<T>(object o, string name) => (T)Host.Kit.Get(o, name);
 
     // ------------------------------------------------------------------ J8-J19
@@ -63,7 +61,7 @@ public class GameTests
         var grey = g.Pieces.First(q => q.colour == "grey");
         p.Do($"tap {grey.x} {grey.y}\nwait 1.6");
         Assert.True(p.Look().Over);
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -75,7 +73,7 @@ public class GameTests
         Assert.True(p.Look().Score > 0);
         View v = p.WaitOver();                     // left alone, a piece reaches the wrong collector
         Assert.True(v.Over);
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -91,7 +89,7 @@ public class GameTests
         p.Do($"tap {bomb.x} {bomb.y}\nwait 0.5");
         Assert.True(p.Look().Score >= before + 1);
         Assert.True(p.WaitOver().Over);            // a coloured piece reaches the laser line
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -112,7 +110,7 @@ public class GameTests
         for (int i = 0; i < 100 && Game_Manager.game_ready; i++) { p.Do("wait 0.05"); if (el) last = el.transform.position; }
         Assert.True(Math.Abs(last.x - pos[0]) < 0.01f && Math.Abs(last.z - pos[2]) < 1.5f, $"the round ended on the wall, piece at {last}");
         Assert.True(p.WaitOver(3).Over);
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -124,7 +122,7 @@ public class GameTests
         p.Do($"tap {q.x} {q.y}\nwait 0.2");
         Assert.Equal(1, p.Look().Score);
         Assert.True(p.WaitOver().Over);            // an unsliced one lands on the laser; the sliced one goes with the board
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -148,7 +146,7 @@ public class GameTests
         p.Drive(8, until: _ => passed |= el && Math.Abs(el.transform.position.x - tb.x) < 0.01f);
         Assert.True(passed, "the piece came out of the other portal");
         Assert.True(p.WaitOver().Over);
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -163,7 +161,7 @@ public class GameTests
         Assert.True(v.Over);
         Assert.Equal(v.Texts["current"], v.Texts["best_g"]);
         Assert.Equal(int.Parse(v.Texts["current"]), PlayerPrefs.GetInt("high_mix"));
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -185,7 +183,7 @@ public class GameTests
         Assert.True(p.WaitOver().Over);
         p.Do("wait 0.5\nclick Go\nwait 3");                    // second counted run: tutorial again
         Assert.Equal("green", Assert.Single(p.Look().Pieces).colour);
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -203,7 +201,7 @@ public class GameTests
         View v = p.Look();
         Assert.True(v.Texts.ContainsKey("score_txt"));
         Assert.NotEqual(still, v.Pieces);
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -234,7 +232,7 @@ public class GameTests
         for (int game = 2; game <= 5; game++) { p.Do("click Go\nwait 0.5"); Assert.True(p.WaitOver().Over); }
         Assert.Single(Engine.Printed.Skip(from), l => l.StartsWith("AdMob: showing interstitial"));
         Assert.Equal(0, PlayerPrefs.GetInt("inter_count"));
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -256,7 +254,7 @@ public class GameTests
         Assert.Contains("slot1/filled active=True", p.Do("show slot1/filled"));
         p.Do("click Continue\nwait 1");
         Assert.False(p.Look().Over);
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -275,7 +273,7 @@ public class GameTests
         Assert.Contains("text play_text", s);
         Assert.Single(Engine.Live<_Settings>());   // the kept settings are not built twice
         Assert.DoesNotContain("AdMob: initialized", s);   // nor started again
-        NoErrors();
+        Assert.Empty(Engine.Errors);
     }
 
     // ------------------------------------------------------------------ rules
