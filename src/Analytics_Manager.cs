@@ -32,17 +32,20 @@ public class Analytics_Manager : MonoBehaviour {
 		float time = PlayerPrefs.GetFloat ("modes_mode_time");
 		if (time != 0) {
 			GameAnalytics.NewDesignEvent ("modes:" + mod.ToString() + ":time", time);
+			PlayerPrefs.SetFloat ("modes_mode_time", 0);
 		}
 
 		int count = PlayerPrefs.GetInt ("modes_mode_continue");
 		// PlayerPrefs returns 0 for a missing key, so a key never set still sends 0 continues;
-		// only an explicit -1 skips it.
+		// only an explicit -1 skips it. A sent count is marked -1.
 		if (count != -1) {
 			GameAnalytics.NewDesignEvent ("modes:" + mod.ToString() + ":continue", (float)count);
+			PlayerPrefs.SetInt ("modes_mode_continue", -1);
 		}
 		int score = PlayerPrefs.GetInt ("modes_mode_score");
 		if (score != 0) {
 			GameAnalytics.NewDesignEvent ("modes:" + mod.ToString() + ":score", (float)score);
+			PlayerPrefs.SetInt ("modes_mode_score", 0);
 		}
 		// The music count is marked sent with -1, then MusicStartCount sets it back to 0 for this
 		// session.
@@ -54,8 +57,7 @@ public class Analytics_Manager : MonoBehaviour {
 
 		MusicStartCount ();
 
-		// Reads the same key again and, since nothing between reset it, can send the continue
-		// event a second time.
+		// Reads the same key again; a count sent above is already marked -1, so it is not sent twice.
 		count = PlayerPrefs.GetInt ("modes_mode_continue");
 		if (count != -1) {
 			GameAnalytics.NewDesignEvent ("modes:" + mod.ToString() + ":continue", (float)count);
@@ -126,6 +128,7 @@ public class Analytics_Manager : MonoBehaviour {
 	public static void Continue_Send_and_Reset(Mode_Type mode)
 	{
 		GameAnalytics.NewDesignEvent ("modes:" + mode.ToString() + ":continue", (float)continue_count);
+		PlayerPrefs.SetInt ("modes_mode_continue", -1);
 		// -1 means no game over yet; Continue_Save turns it into 0 and each continue adds one,
 		// e.g. two continues send 2.
 		continue_count = -1;
@@ -153,6 +156,7 @@ public class Analytics_Manager : MonoBehaviour {
 	{
 		GameAnalytics.NewDesignEvent ("modes:" + mode.ToString() + ":score", (float)score);
 		score = 0;
+		PlayerPrefs.SetInt ("modes_mode_score", 0);
 	}
 	public static void Start_Score()
 	{
@@ -198,6 +202,7 @@ public class Analytics_Manager : MonoBehaviour {
 		GameAnalytics.NewDesignEvent ("modes:" + mode.ToString() + ":time", timer);
 		is_timing = false;
 		timer = 0;
+		PlayerPrefs.SetFloat ("modes_mode_time", 0);
 	}
 
 

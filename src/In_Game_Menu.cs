@@ -171,6 +171,8 @@ public class In_Game_Menu : MonoBehaviour {
                 Pause();
                 break;
             case "menu":
+                // Leaving from the pause panel skips the resume, so the halved volume is restored here.
+                AudioListener.volume = 1f;
                 Analytics_Manager.MenuEvents(Game_Manager._mode);
                 SceneManager.LoadSceneAsync(0);
                 break;

@@ -52,9 +52,11 @@ public class Language_assistance : MonoBehaviour {
 			Debug.Log (s);
 		}
 
-		// Nothing here turns the Text back on after a later update.
+		// An error string hides the Text; a later valid one shows it again.
 		if (s.Contains ("#ERROR")) {
 			_text.enabled = false;
+		} else {
+			_text.enabled = true;
 		}
 
 		if (OnTextUpdate != null) {

@@ -50,12 +50,17 @@ public class Music_Controller : MonoBehaviour
         a_source.volume = 1;
         b_source.volume = 0;
         
-        while (loop)
+        // The list plays once even when loop is false.
+        do
         {
             for (int i = 0; i < _clips.Length; i++)
             {
-                current_source.clip = _clips[i];
-                current_source.Play();
+                // A clip that the cross-fade below already started keeps playing.
+                if (current_source.clip != _clips[i] || !current_source.isPlaying)
+                {
+                    current_source.clip = _clips[i];
+                    current_source.Play();
+                }
                 
                 _Vis_Manager_Controller.Set_Audio_Source(current_source);
 
@@ -65,6 +70,14 @@ public class Music_Controller : MonoBehaviour
                 yield return new WaitForSeconds(fade_time);
 
                 Debug.Log("swap music");
+
+                // The next clip starts on the silent source, so the fade below overlaps the two.
+                AudioSource next_source = current_source == a_source ? b_source : a_source;
+                if (loop || i + 1 < _clips.Length)
+                {
+                    next_source.clip = _clips[(i + 1) % _clips.Length];
+                    next_source.Play();
+                }
             
                 if (current_source == a_source)
                 {
@@ -88,7 +101,7 @@ public class Music_Controller : MonoBehaviour
                     }
                 }
             }
-        }
+        } while (loop);
     }
     
     public void Mute(bool b)

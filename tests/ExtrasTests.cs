@@ -171,10 +171,16 @@ public class ExtrasTests
 
         var again = p.Relaunch();
         s = again.Do("wait 1");
-        Assert.Matches(@"design event modes:classic:time = [1-9]", s);
+        Assert.DoesNotContain("modes:classic", s);   // all sent from the menu already
         Assert.Contains("design event music_choose = 1", s);
         Assert.DoesNotContain("char_unlock", s);
         Assert.Equal(0, PlayerPrefs.GetInt("music_choose"));
+        again.Do("wait 9\nclick play\nwait 1\nclick go\nwait 1");
+        Lose(again);   // the app is closed at this game over, so the next launch sends it, once
+        s = again.Relaunch(3).Do("wait 1");
+        Assert.Single(Regex.Matches(s, "design event modes:classic:continue = 0"));
+        Assert.Matches(@"design event modes:classic:time = [1-9]", s);
+        Assert.DoesNotContain("modes:classic", p.Relaunch(4).Do("wait 1"));
         Assert.Empty(Engine.Errors);
     }
 

@@ -201,6 +201,8 @@ public class GameTests
         View v = p.Look();
         Assert.True(v.Texts.ContainsKey("score_txt"));
         Assert.NotEqual(still, v.Pieces);
+        p.Do("click pause\nwait 0.5\nclick menu_pause\nwait 0.5");
+        Assert.Equal(1f, AudioListener.volume);   // the pause's half volume does not follow to the menu
         Assert.Empty(Engine.Errors);
     }
 

@@ -131,6 +131,8 @@ public class MenuTests
         Assert.Contains("text music_count: 4/5", s);
         Assert.Contains("text music_name: Night Drive", s);
         Assert.Equal(4, PlayerPrefs.GetInt("music_count"));
+        p.Do("wait 4");   // 7 s before the song ends it starts again on the other source, and the two cross-fade
+        Assert.True(a.isPlaying && Music_Controller.instance.b_source.isPlaying);
         Assert.Empty(Engine.Errors);
     }
 
