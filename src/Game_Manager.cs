@@ -473,8 +473,9 @@ public class Game_Manager : MonoBehaviour
         game_ready = false;
         generate = false;
         StopCoroutine("Generate_Elements");
-        // Speed is stored before it is zeroed so Resume can restore it. Increase is not stopped
-        // here; it stops on its own at its next tick because game_ready is false.
+        StopCoroutine("Increase");
+        // Speed is stored before it is zeroed so Resume can restore it. Resume starts Increase
+        // again.
         last_speed_pause = global_speed;
         global_speed = 0;
         back_manager.Pause();  
@@ -793,7 +794,15 @@ public class Game_Manager : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         Audio_Manager._Play(5, 0.2f);
         yield return new WaitForSeconds(0.5f);
-        global_speed = last_speed;
+        // While paused, the saved speed comes back at Resume.
+        if(In_Game_Menu.is_pause)
+        {
+            last_speed_pause = last_speed;
+        }
+        else
+        {
+            global_speed = last_speed;
+        }
         // After a game over during the warning, the collectors stay where they are.
         if(game_ready)
         {
@@ -950,6 +959,8 @@ public class Game_Manager : MonoBehaviour
 
     public void Start_Gen()
     {
+        // A Resume during a mode switch has already started a chain; only one may run.
+        StopCoroutine("Generate_Elements");
         StartCoroutine("Generate_Elements", 0f);
     }
 

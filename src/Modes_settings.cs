@@ -684,6 +684,10 @@ public class Modes_settings : MonoBehaviour
 
         yield return new WaitForSeconds(next_mode_time);
 
+        // A pause holds the switch until play resumes; only a game over ends the rotation.
+        while (In_Game_Menu.is_pause)
+            yield return new WaitForSeconds(1f);
+
         if (!Game_Manager.game_ready)
         {
             yield break;

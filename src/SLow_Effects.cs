@@ -30,8 +30,8 @@ public class SLow_Effects : MonoBehaviour {
 		if(ready){
 			// At packagedData 100 the alphas are 0.6, 1.1 and 0.8. gr_fade needs three entries.
 			gr_fade[0].color = new Color(gr_fade[0].color.r, gr_fade[0].color.g, gr_fade[0].color.b, Music_Effect.packagedData * 0.003f + 0.3f);
-			gr_fade[1].color = new Color(gr_fade[0].color.r, gr_fade[0].color.g, gr_fade[0].color.b, Music_Effect.packagedData * 0.007f + 0.4f);
-			gr_fade[2].color = new Color(gr_fade[0].color.r, gr_fade[0].color.g, gr_fade[0].color.b, Music_Effect.packagedData * 0.006f + 0.2f);
+			gr_fade[1].color = new Color(gr_fade[1].color.r, gr_fade[1].color.g, gr_fade[1].color.b, Music_Effect.packagedData * 0.007f + 0.4f);
+			gr_fade[2].color = new Color(gr_fade[2].color.r, gr_fade[2].color.g, gr_fade[2].color.b, Music_Effect.packagedData * 0.006f + 0.2f);
 		}
 	}
 

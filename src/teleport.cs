@@ -63,11 +63,14 @@ public class teleport : MonoBehaviour
 		anim.Play( "teleport_in" );
 		yield return new WaitForSeconds( .2f );
 		// The move happens at 0.2 s, while the 0.3 s shrink is still running.
-		go.transform.position = target_teleport.transform.position;
-		iTween.ScaleTo( go, iTween.Hash( 
-			"scale", new Vector3( 1, 1, 1 ),
-			"time", 0.3f,
-			"easetype", iTween.EaseType.easeInOutBack ) );
+		if ( go != null )
+		{
+			go.transform.position = target_teleport.transform.position;
+			iTween.ScaleTo( go, iTween.Hash( 
+				"scale", new Vector3( 1, 1, 1 ),
+				"time", 0.3f,
+				"easetype", iTween.EaseType.easeInOutBack ) );
+		}
 		target_teleport.anim.Play( "teleport_out" );
 		yield return new WaitForSeconds( .35f );
 		ready = true;

@@ -154,8 +154,14 @@ public class GameTests
     {
         Play p = Start(Mode_Type.scenario, seed: 22);   // a seed whose switch once kept the running mode
         Mode_Type first = Game_Manager._mode;
-        p.Drive(45, until: x => Game_Manager._mode != first);
+        p.Do("click pause\nwait 40\nclick play");                  // paused past the switch time,
+        p.Do("wait 2\nclick pause\nwait 1\nclick play");            // and paused in the switch
+        p.Drive(10, until: x => Game_Manager._mode != first);
         Assert.NotEqual(first, Game_Manager._mode);
+        p.Drive(1.2f);
+        int waves = Game_Manager.wave_count;
+        p.Drive(6);
+        Assert.InRange(Game_Manager.wave_count - waves, 1, 6 / Game_Manager.spawn_time + 1);   // one spawn chain
         p.Drive(3);
         View v = p.WaitOver(40);
         Assert.True(v.Over);
@@ -197,10 +203,21 @@ public class GameTests
         var still = p.Look().Pieces;
         p.Do("wait 2");
         Assert.Equal(still, p.Look().Pieces);
+        Assert.Equal(0f, Game_Manager.global_speed);
         p.Do("click play\nwait 1");
         View v = p.Look();
         Assert.True(v.Texts.ContainsKey("score_txt"));
         Assert.NotEqual(still, v.Pieces);
+        p.Do("click pause\nwait 0.1\nclick play");             // back within one speed-up step (0.5 s)
+        float speed = Game_Manager.global_speed;
+        p.Do("wait 2");
+        Assert.InRange(Game_Manager.global_speed - speed, 0.1f, 0.2f);   // four steps of speed_step / 3, not eight
+        float fast = 0;                                             // paused in the swap warning (speed 3 for 2.5 s)
+        p.Drive(30, until: x => (fast = Math.Max(fast, Game_Manager.global_speed)) - Game_Manager.global_speed > 1);
+        p.Do("click pause\nwait 3");
+        Assert.Equal(0f, Game_Manager.global_speed);
+        p.Do("click play");
+        Assert.True(Game_Manager.global_speed >= fast, $"{Game_Manager.global_speed} after the swap, {fast} before");
         Assert.Empty(Engine.Errors);
     }
 
