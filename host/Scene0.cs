@@ -74,8 +74,7 @@ namespace Host
             cam.tag = "MainCamera";
             Kit.Add<UnityEngine.Camera>(cam, "orthographic", false, "backgroundColor", Color.black);
             Kit.Add<AudioListener>(cam);
-            // Music_Effect reads the listener's output; GetOutputData wants a power of two.
-            Kit.Add<Music_Effect>(cam, "detail", 512);
+            Kit.Add<Music_Effect>(cam);
             Kit.Add<Camera_shake>(cam, "shake_size", new Vector3(0.1f, 0.1f, 0), "time", 0.2f);
         }
 

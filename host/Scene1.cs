@@ -46,8 +46,7 @@ namespace Host
             Glow_Beat glow = Kit.Add<Glow_Beat>(camGo, "mode", Mode.B, "coeff", 0.25f, "min", 0f, "max", 100f, "init_bloom", 0.5f);
             Kit.Add<Camera_shake>(camGo, "shake_size", new Vector3(0.3f, 0.3f, 0f), "time", 0.3f);
             Kit.Add<AudioListener>(camGo);
-            // Music_Effect reads the listener's output; GetOutputData wants a power of two.
-            Kit.Add<Music_Effect>(camGo, "detail", 512);
+            Kit.Add<Music_Effect>(camGo);
             Animation camAnim = Anim(camGo, null, Clip("camera_speed_in", 0.6f), Clip("camera_speed_out", 1f));
             GameObject camFade = Sprite("Camera_fade_Anim", camGo.transform, new Color(0, 0, 0, 0));
             camFade.transform.localPosition = new Vector3(0, 0, 1);

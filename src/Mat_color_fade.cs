@@ -11,7 +11,7 @@ public class Mat_color_fade : MonoBehaviour {
     [SerializeField] private float duration;
 
 
-	private void Start () {
+	private void OnEnable () {
         StartCoroutine("fade");
 	}
 

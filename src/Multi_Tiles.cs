@@ -61,7 +61,7 @@ public class Multi_Tiles : MonoBehaviour {
 
         Sort();
 
-        StartCoroutine(_update());
+        StartCoroutine("_update");
     }
  
     private void Sort()
@@ -90,7 +90,7 @@ public class Multi_Tiles : MonoBehaviour {
 
         // Once ready_delay has passed, the stored peak clears, so a new centre tile can be picked
         // on the next rise.
-        t += Time.deltaTime;
+        t += .05f;
         if(t > ready_delay)
         {
             t = 0;

@@ -7,7 +7,7 @@ using UnityEngine;
 public class Music_Effect : MonoBehaviour
 {
     public static float packagedData;
-    public int detail = 500;
+    public int detail = 512;
     public float amplitude = 0.001f;
     public static float coeff;
 

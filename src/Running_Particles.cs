@@ -15,6 +15,11 @@ public class Running_Particles : MonoBehaviour {
         // Reset restores the starting emission rate and re-arms both speed thresholds.
         Back_Manager.on_reset += Reset;
     }
+    private void OnEnable()
+    {
+        // Start subscribes the first time; an enable after a disable subscribes again.
+        if (phases != null) Back_Manager.on_reset += Reset;
+    }
     private void OnDisable()
     {
         Back_Manager.on_reset -= Reset;

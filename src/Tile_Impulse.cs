@@ -37,7 +37,7 @@ public class Tile_Impulse : MonoBehaviour {
         transform.DOLocalMoveY(height, time);
         yield return new WaitForSeconds(time);
         transform.DOLocalMoveY(init_pos.y, time);
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(time + 0.5f);
         ready = true;
     }
 }

@@ -57,6 +57,7 @@ public class UI_Beat_Tiles : MonoBehaviour
             init_poses[i] = tile_trans[i].localPosition;
             init_scales[i] = tile_trans[i].localScale;
         }
+        StopCoroutine("Process");
         StartCoroutine("Process");
 	}
     /// <summary>
@@ -66,7 +67,7 @@ public class UI_Beat_Tiles : MonoBehaviour
     { 
         yield return new WaitForSeconds(0.05f);    
         Sort();
-        StartCoroutine(Process());
+        StartCoroutine("Process");
     }
     void Sort() 
     {
@@ -89,7 +90,7 @@ public class UI_Beat_Tiles : MonoBehaviour
         // An out-of-range value skips the whole tick, and the tiles keep their last tween.
         if (value < min || value > max)
             return;
-        t += Time.deltaTime;
+        t += 0.05f;
         // Every ready_delay the peak is reset, so the next value picks a new centre.
         if (t > ready_delay)
         {

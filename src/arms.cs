@@ -70,12 +70,12 @@ public class arms : MonoBehaviour {
             if (t > ready_delay)
             {
                 t = 0;
-                StopCoroutine(Bump());
+                StopCoroutine("Bump");
                 // Killing the tweens lets a new bump start from the current pose instead of
                 // fighting the previous swing.
                 trans.DOKill();
                 light_rend.material.DOKill();
-                StartCoroutine(Bump());
+                StartCoroutine("Bump");
             }
         }
     }

@@ -53,12 +53,12 @@ public class scaler : MonoBehaviour {
             if(t > ready_delay)
             {
                 t = 0;
-                StopCoroutine(Scaling());
+                StopCoroutine("Scaling");
                 // Kills unfinished tweens, so a pulse that interrupts another starts from the
                 // current scales.
                 trans_a.DOKill();
                 trans_b.DOKill();
-                StartCoroutine(Scaling());
+                StartCoroutine("Scaling");
             }
         }
     }

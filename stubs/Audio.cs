@@ -189,6 +189,7 @@ namespace UnityEngine
         public static void GetOutputData(float[] samples, int channel)
         {
             if (samples == null) throw new ArgumentNullException(nameof(samples));
+            if ((samples.Length & (samples.Length - 1)) != 0) { Debug.LogError("GetOutputData: the length of samples must be a power of 2"); return; }
             Array.Clear(samples, 0, samples.Length);
             foreach (AudioSource s in Engine.Live<AudioSource>())
                 if (s.isPlaying && !s.mute) s.MixInto(samples, channel, s.volume * masterVolume);

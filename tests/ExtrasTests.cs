@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using StandIn;
 using UnityEngine;
@@ -187,6 +188,7 @@ public class ExtrasTests
         var menu = Watch(p, 25, "Pos_by_Music", "Scale_by_Music", "Rot_by_Music", "Alpha_By_Music", "MProperty_by_Music",
             "light_dance", "Mat_Color_Anim", "Mat_color_fade", "renderer_s_0", "Multi_Tiles/tile_trans_8",
             "UI_Beat_Tiles/tile_trans_8", "blade_0", "Rotator", "back_0");
+        Assert.True(Music_Effect.packagedData > 1, "the loudness is read");
         Assert.True(Kinds(menu["Pos_by_Music"], PosY) > 3, "bass moves");
         Assert.True(Kinds(menu["Scale_by_Music"], ScaleY) > 3, "mids scale");
         Assert.True(Kinds(menu["Rot_by_Music"], Euler) > 3, "highs turn");
@@ -201,6 +203,18 @@ public class ExtrasTests
         Assert.True(Kinds(menu["blade_0"], Euler) > 1, "blades flip on the bass");
         Assert.True(Kinds(menu["Rotator"], Euler) > 3);
         Assert.True(Kinds(menu["back_0"], PosZ) > 3, "the menu background runs");
+
+        // Each 0.05 s tick counts 0.05 s toward ready_delay; after a disable and enable, a stop by
+        // name ends the floor's loop.
+        Multi_Tiles floor = Engine.Live<Multi_Tiles>().Single();
+        FieldInfo t = typeof(Multi_Tiles).GetField("t", BindingFlags.NonPublic | BindingFlags.Instance);
+        t.SetValue(floor, 0f);
+        p.Do("wait 0.3");
+        Assert.True((float)t.GetValue(floor) > 0.2f, "0.3 s of ticks count 0.3 s");
+        floor.enabled = false; floor.enabled = true;
+        floor.StopCoroutine("_update");
+        string still = p.Do("wait 0.5\nshow Multi_Tiles/tile_trans_8");
+        Assert.Equal(still, p.Do("wait 0.5\nshow Multi_Tiles/tile_trans_8"));   // the floor rests
 
         Assert.Contains("Scene 1 loaded", p.Do("click go\nwait 1"));
         Assert.Equal(20f, Music_Controller.instance.a_source.clip.length, 2);
@@ -232,6 +246,12 @@ public class ExtrasTests
         p.Do("wait 10");
         Assert.False(tower.gameObject.activeSelf);
         Assert.Contains(Engine.Live<Mover>(), m => m.transform.position.x > -13);   // movers cross the sky on the music
+        Tile_Impulse kick = Obj("Tile_Impulse_0").GetComponent<Tile_Impulse>();
+        kick.AddImpulse(2f, 1f);   // up for 1 s, back for 1 s, then 0.5 s
+        p.Do("wait 1.6");
+        Assert.False(kick.ready, "not ready while the tile returns");
+        p.Do("wait 1");
+        Assert.True(kick.ready);
         Assert.Empty(Engine.Errors);
     }
 

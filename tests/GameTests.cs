@@ -117,7 +117,7 @@ public class GameTests
     public void J12_Catcher_slice_a_thrown_piece()
     {
         Play p = Start(Mode_Type.catcher);
-        p.Do("wait 2.5");                         // sliced as the first thrown pieces fall back
+        p.Do("wait 2");                           // sliced as the first thrown pieces fall back
         var q = p.Look().Pieces.First(x => x.colour != "grey" && x.colour != "bomb");
         p.Do($"tap {q.x} {q.y}\nwait 0.2");
         Assert.Equal(1, p.Look().Score);
