@@ -79,7 +79,7 @@ public class GameTests
     [Fact]
     public void J10_Shoot_tap_to_shoot_bomb_and_laser_line()
     {
-        Play p = Start(Mode_Type.shoot, seed: 1);
+        Play p = Start(Mode_Type.shoot, seed: 3);
         Assert.Contains("laser_effect active=True", p.Do("wait 1\nshow laser_effect"));
         p.Drive(40, tapMode: true, until: x => x.Pieces.Any(q => q.colour == "bomb" && q.y > 300 && q.y < 1700));
         View v = p.Look();
