@@ -1,5 +1,5 @@
-// The music-driven scenery of the two backgrounds (J24) and the helper scripts that no other builder
-// places (J25), built as the scene files would have them: every serialized field set, objects named
+// The music-driven scenery of the two backgrounds and the helper scripts that no other builder
+// places, built as the scene files would have them: every serialized field set, objects named
 // after the field that holds them (list items <field>_<index>). Scene0.Build ends with Scenery.Menu,
 // Scene1.Build with Scenery.Game.
 using System.Collections.Generic;
@@ -67,7 +67,7 @@ namespace Host
             Kit.Add<Rotator>(Mesh("Rotator", root, new Vector3(10, 6, 0)),
                 "coeff", 1000f, "self_speed", 50f, "min", 1f, "max", 1000f, "dir", 1);
 
-            // J25 helpers on the menu side.
+            // Helper scripts on the menu side.
             Kit.Add<Free_Rotate>(Mesh("Free_Rotate", root, new Vector3(10, -6, 0)), "_x", 0f, "_y", 1f, "_z", 0f);
             GameObject backdrop = Kit.Obj("sprite_rescale", root, new Vector3(0, 0, 30));
             Kit.Add<SpriteRenderer>(backdrop, "sprite", Art.Sprite("backdrop", 2, 2));
@@ -177,7 +177,7 @@ namespace Host
             ParticleSystem ps = Kit.Add<ParticleSystem>(Kit.Obj("p_sys", run.transform), "startSpeed", 30f, "emissionRate", 10f);
             Kit.Add<Running_Particles>(run, "p_sys", ps);
 
-            // J25 helpers on the game side.
+            // Helper scripts on the game side.
             GameObject spin = Mesh("Visible_Trigger", root, new Vector3(8, 0, 14));
             free_rotate fr = Kit.Add<free_rotate>(spin, "speed", 90f, "x", 0, "y", 0, "z", 1);
             Kit.Add<Visible_Trigger>(spin, "mono_s", new MonoBehaviour[] { fr });
