@@ -650,88 +650,88 @@ public class Game_Manager : MonoBehaviour
         switch (mode)
         {
             case 1:
-                GameObject obj1 = (GameObject)Instantiate(elements_pref[rnd_2]);
+                GameObject obj1 = Instantiate(elements_pref[rnd_2]);
                 obj1.transform.position = vec;
                 obj1.transform.SetParent(elems_container);
                 break;
             case 2:
-                GameObject obj2 = (GameObject)Instantiate(elements_pref_2[rnd_2]);
+                GameObject obj2 = Instantiate(elements_pref_2[rnd_2]);
                 obj2.transform.position = vec;
                 obj2.transform.SetParent(elems_container);
                 break;
             case 3:
-                GameObject obj3 = (GameObject)Instantiate(elements_pref_3[rnd_2]);
+                GameObject obj3 = Instantiate(elements_pref_3[rnd_2]);
                 obj3.transform.position = vec;
                 obj3.transform.SetParent(elems_container);
                 break;
             case 4:
-                GameObject obj4 = (GameObject)Instantiate(elements_pref_4[rnd_2]);
+                GameObject obj4 = Instantiate(elements_pref_4[rnd_2]);
                 obj4.transform.position = vec;
                 obj4.transform.SetParent(elems_container);
                 break;
             case 5:
-                GameObject obj5 = (GameObject)Instantiate(elements_pref_5[rnd_2]);
+                GameObject obj5 = Instantiate(elements_pref_5[rnd_2]);
                 obj5.transform.position = vec;
                 obj5.transform.SetParent(elems_container);
                 break;
             case 6:
-                GameObject obj6 = (GameObject)Instantiate(elements_pref_6[rnd_2]);
+                GameObject obj6 = Instantiate(elements_pref_6[rnd_2]);
                 obj6.transform.position = vec;
                 obj6.transform.SetParent(elems_container);
                 break;
             case 7:
-                GameObject obj7 = (GameObject)Instantiate(elements_pref_7[rnd_2]);
+                GameObject obj7 = Instantiate(elements_pref_7[rnd_2]);
                 obj7.transform.position = vec;
                 obj7.transform.SetParent(elems_container);
                 break;
             case 8:
-                GameObject obj8 = (GameObject)Instantiate(elements_pref_8[rnd_2]);
+                GameObject obj8 = Instantiate(elements_pref_8[rnd_2]);
                 obj8.transform.position = vec;
                 obj8.transform.SetParent(elems_container);
                 break;
             case 9:
-                GameObject obj9 = (GameObject)Instantiate(elements_pref_9[rnd_2]);
+                GameObject obj9 = Instantiate(elements_pref_9[rnd_2]);
                 obj9.transform.position = vec;
                 obj9.transform.SetParent(elems_container);
                 break;
             case 10:
-                GameObject obj10 = (GameObject)Instantiate(elements_pref_10[rnd_2]);
+                GameObject obj10 = Instantiate(elements_pref_10[rnd_2]);
                 obj10.transform.position = vec;
                 obj10.transform.SetParent(elems_container);
                 break;
             case 11:
-                GameObject obj11 = (GameObject)Instantiate(elements_pref_11[rnd_2]);
+                GameObject obj11 = Instantiate(elements_pref_11[rnd_2]);
                 obj11.transform.position = vec;
                 obj11.transform.SetParent(elems_container);
                 break;
             case 12:
-                GameObject obj12 = (GameObject)Instantiate(elements_pref_12[rnd_2]);
+                GameObject obj12 = Instantiate(elements_pref_12[rnd_2]);
                 obj12.transform.position = vec;
                 obj12.transform.SetParent(elems_container);
                 break;
             case 13:
-                GameObject obj13 = (GameObject)Instantiate(elements_pref_13[rnd_2]);
+                GameObject obj13 = Instantiate(elements_pref_13[rnd_2]);
                 obj13.transform.position = vec;
                 obj13.transform.SetParent(elems_container);
                 break;
             case 14:
-                GameObject obj14 = (GameObject)Instantiate(elements_pref_14[rnd_2]);
+                GameObject obj14 = Instantiate(elements_pref_14[rnd_2]);
                 obj14.transform.position = vec;
                 obj14.transform.SetParent(elems_container);
                 break;
             case 15:
-                GameObject obj15 = (GameObject)Instantiate(elements_pref_15[rnd_2]);
+                GameObject obj15 = Instantiate(elements_pref_15[rnd_2]);
                 obj15.transform.position = vec;
                 obj15.transform.SetParent(elems_container);
                 break;
             // Sets 16 and 17 are the enemy and bomb arrays, indexed by the same color roll.
             case 16:
-                GameObject obj16 = (GameObject)Instantiate(elements_pref_enemy[rnd_2]);
+                GameObject obj16 = Instantiate(elements_pref_enemy[rnd_2]);
                 obj16.transform.position = vec;
                 obj16.transform.SetParent(elems_container);
                 break;
             case 17:
-                GameObject obj17 = (GameObject)Instantiate(elements_pref_bomb[rnd_2]);
+                GameObject obj17 = Instantiate(elements_pref_bomb[rnd_2]);
                 obj17.transform.position = vec;
                 obj17.transform.SetParent(elems_container);
                 break;
@@ -741,7 +741,7 @@ public class Game_Manager : MonoBehaviour
                 if(elems_container.childCount == 0)
                 {
                     Vector3 v2 = new Vector3(columns[0].position.x, 0f, spawn_down_point.position.z);
-                    GameObject obj101 = (GameObject)Instantiate(elem_tutor);
+                    GameObject obj101 = Instantiate(elem_tutor);
                      obj101.transform.position = v2;
                     obj101.transform.SetParent(elems_container);
                 }

@@ -79,7 +79,7 @@ public class Rig_Generator : MonoBehaviour {
     private void Generate(float y)
     {
         
-        GameObject rigger = Instantiate(rigger_prefab) as GameObject;
+        GameObject rigger = Instantiate(rigger_prefab);
 
         rigger.transform.SetParent(parent);
 
