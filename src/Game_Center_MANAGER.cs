@@ -43,7 +43,7 @@ public class Game_Center_MANAGER : MonoBehaviour {
 					// The score is only submitted while connected; a best reached offline is saved
 					// locally and not sent later.
 					if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED) {
-						GooglePlayManager.Instance.SubmitScore ("leaderboard_infinite", (long)s);
+						GooglePlayManager.Instance.SubmitScore ("leaderboard_infinite", s);
 					}
 				}
 			}
@@ -75,7 +75,7 @@ public class Game_Center_MANAGER : MonoBehaviour {
 					high_score_classic = s;
 					PlayerPrefs.SetInt ("high_classic", s);
 					if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED) {
-						GooglePlayManager.Instance.SubmitScore ("leaderboard_classic", (long)s);
+						GooglePlayManager.Instance.SubmitScore ("leaderboard_classic", s);
 					}
 				}
 			}
@@ -96,7 +96,7 @@ public class Game_Center_MANAGER : MonoBehaviour {
 					high_score_shoot = s;
 					PlayerPrefs.SetInt ("high_shoot", s);
 					if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED) {
-						GooglePlayManager.Instance.SubmitScore ("leaderboard_shoot_em_up", (long)s);
+						GooglePlayManager.Instance.SubmitScore ("leaderboard_shoot_em_up", s);
 					}
 				}
 			}
@@ -117,7 +117,7 @@ public class Game_Center_MANAGER : MonoBehaviour {
 					high_score_madness = s;
 					PlayerPrefs.SetInt ("high_madness", s);
 					if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED) {
-						GooglePlayManager.Instance.SubmitScore ("leaderboard_madness", (long)s);
+						GooglePlayManager.Instance.SubmitScore ("leaderboard_madness", s);
 					}
 				}
 			}
@@ -139,7 +139,7 @@ public class Game_Center_MANAGER : MonoBehaviour {
 					high_score_escape = s;
 					PlayerPrefs.SetInt ("high_escape", s);
 					if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED) {
-						GooglePlayManager.Instance.SubmitScore ("leaderboard_barrier", (long)s);
+						GooglePlayManager.Instance.SubmitScore ("leaderboard_barrier", s);
 					}
 				}
 			}
@@ -160,7 +160,7 @@ public class Game_Center_MANAGER : MonoBehaviour {
 					high_score_throw = s;
 					PlayerPrefs.SetInt ("high_throw", s);
 					if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED) {
-						GooglePlayManager.Instance.SubmitScore ("leaderboard_cathcer", (long)s);
+						GooglePlayManager.Instance.SubmitScore ("leaderboard_cathcer", s);
 					}
 				}
 			}
@@ -181,7 +181,7 @@ public class Game_Center_MANAGER : MonoBehaviour {
 					high_score_teleport = s;
 					PlayerPrefs.SetInt ("high_teleport", s);
 					if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED) {
-						GooglePlayManager.Instance.SubmitScore ("leaderboard_teleport", (long)s);
+						GooglePlayManager.Instance.SubmitScore ("leaderboard_teleport", s);
 					}
 				}
 			}

@@ -31,7 +31,7 @@ public class Splash_Screen : MonoBehaviour
         yield return new WaitForSeconds(5f);
         // iTween calls "fade" by name each update, so renaming that method silently stops the
         // volume fade.
-        iTween.ValueTo(gameObject, iTween.Hash("from",(int)1,"to",(int)0,"time",2f,"onupdate","fade"));
+        iTween.ValueTo(gameObject, iTween.Hash("from",1,"to",0,"time",2f,"onupdate","fade"));
         yield return new WaitForSeconds(2f); 
         gameObject.SetActive(false);
     }
