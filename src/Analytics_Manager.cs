@@ -39,19 +39,19 @@ public class Analytics_Manager : MonoBehaviour {
 		// PlayerPrefs returns 0 for a missing key, so a key never set still sends 0 continues;
 		// only an explicit -1 skips it. A sent count is marked -1.
 		if (count != -1) {
-			GameAnalytics.NewDesignEvent ("modes:" + mod.ToString() + ":continue", (float)count);
+			GameAnalytics.NewDesignEvent ("modes:" + mod.ToString() + ":continue", count);
 			PlayerPrefs.SetInt ("modes_mode_continue", -1);
 		}
 		int score = PlayerPrefs.GetInt ("modes_mode_score");
 		if (score != 0) {
-			GameAnalytics.NewDesignEvent ("modes:" + mod.ToString() + ":score", (float)score);
+			GameAnalytics.NewDesignEvent ("modes:" + mod.ToString() + ":score", score);
 			PlayerPrefs.SetInt ("modes_mode_score", 0);
 		}
 		// The music count is marked sent with -1, then MusicStartCount sets it back to 0 for this
 		// session.
 		int music = PlayerPrefs.GetInt (design_7_string);
 		if (music != -1) {
-			GameAnalytics.NewDesignEvent (design_7_string, (float)music);
+			GameAnalytics.NewDesignEvent (design_7_string, music);
 			PlayerPrefs.SetInt (design_7_string, -1);
 		}
 
@@ -60,7 +60,7 @@ public class Analytics_Manager : MonoBehaviour {
 		// Reads the same key again; a count sent above is already marked -1, so it is not sent twice.
 		count = PlayerPrefs.GetInt ("modes_mode_continue");
 		if (count != -1) {
-			GameAnalytics.NewDesignEvent ("modes:" + mod.ToString() + ":continue", (float)count);
+			GameAnalytics.NewDesignEvent ("modes:" + mod.ToString() + ":continue", count);
 		}
 
 		// A fresh install has 0 here, so the first unlock of each kind is counted on the first
@@ -119,7 +119,7 @@ public class Analytics_Manager : MonoBehaviour {
 	public static void Score_By_Continue_Send(Mode_Type mode, int score)
 	{
 		cont_score_index++;
-		GameAnalytics.NewDesignEvent ("modes:" + mode.ToString() + ":score_by_cont:" + cont_score_index.ToString(), (float)score);
+		GameAnalytics.NewDesignEvent ("modes:" + mode.ToString() + ":score_by_cont:" + cont_score_index.ToString(), score);
 	}
 	public static void Score_By_Continue_Reset()
 	{
@@ -127,7 +127,7 @@ public class Analytics_Manager : MonoBehaviour {
 	}
 	public static void Continue_Send_and_Reset(Mode_Type mode)
 	{
-		GameAnalytics.NewDesignEvent ("modes:" + mode.ToString() + ":continue", (float)continue_count);
+		GameAnalytics.NewDesignEvent ("modes:" + mode.ToString() + ":continue", continue_count);
 		PlayerPrefs.SetInt ("modes_mode_continue", -1);
 		// -1 means no game over yet; Continue_Save turns it into 0 and each continue adds one,
 		// e.g. two continues send 2.
@@ -154,7 +154,7 @@ public class Analytics_Manager : MonoBehaviour {
 
 	public static void Score_Send(Mode_Type mode)
 	{
-		GameAnalytics.NewDesignEvent ("modes:" + mode.ToString() + ":score", (float)score);
+		GameAnalytics.NewDesignEvent ("modes:" + mode.ToString() + ":score", score);
 		score = 0;
 		PlayerPrefs.SetInt ("modes_mode_score", 0);
 	}

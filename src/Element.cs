@@ -208,14 +208,14 @@ public class Element : MonoBehaviour {
 
     public void Blow(){
 
-        GameObject player = Instantiate(Effect_Manager.elem_blow_part) as GameObject;
+        GameObject player = Instantiate(Effect_Manager.elem_blow_part);
         player.transform.position = _transform.position;
         player.GetComponent<blow_particle_controller>().Init(main_color);
     }
 
     public void Death(){
 
-        GameObject player = Instantiate(Effect_Manager.elem_death_part) as GameObject;
+        GameObject player = Instantiate(Effect_Manager.elem_death_part);
         player.transform.position = _transform.position;
         player.GetComponent<death_particle_controller>().Init(main_color);
     }
