@@ -208,16 +208,16 @@ public class Element : MonoBehaviour {
 
     public void Blow(){
 
-        GameObject player = Instantiate(Effect_Manager.elem_blow_part);
-        player.transform.position = _transform.position;
-        player.GetComponent<blow_particle_controller>().Init(main_color);
+        GameObject blow_part = Instantiate(Effect_Manager.elem_blow_part);
+        blow_part.transform.position = _transform.position;
+        blow_part.GetComponent<blow_particle_controller>().Init(main_color);
     }
 
     public void Death(){
 
-        GameObject player = Instantiate(Effect_Manager.elem_death_part);
-        player.transform.position = _transform.position;
-        player.GetComponent<death_particle_controller>().Init(main_color);
+        GameObject death_part = Instantiate(Effect_Manager.elem_death_part);
+        death_part.transform.position = _transform.position;
+        death_part.GetComponent<death_particle_controller>().Init(main_color);
     }
 
 

@@ -17,16 +17,15 @@ public class Intro_Tutor : MonoBehaviour {
 	bool in_tutor;
 
 	/// <summary>
-	/// Holds each element's starting localScale, not its position. The steps restore scales from
-	/// it.
+	/// Holds each element's starting localScale. The steps restore scales from it.
 	/// </summary>
-	Vector3[] init_poses_array;
+	Vector3[] init_scales;
 
 	void Start()
 	{
-		init_poses_array = new Vector3[play_menu_elems.Length];
+		init_scales = new Vector3[play_menu_elems.Length];
 		for (int i = 0; i < play_menu_elems.Length; i++) {
-			init_poses_array[i] = play_menu_elems[i].localScale;
+			init_scales[i] = play_menu_elems[i].localScale;
 		}
 
 		StartCoroutine (GetReady ());
@@ -100,8 +99,8 @@ public class Intro_Tutor : MonoBehaviour {
 		// Element 1 shrinks away while element 2 grows back after 0.5 s. Element 6 snaps back at
 		// once.
 		play_menu_elems [1].DOScale (Vector3.zero, 0.3f).SetDelay (0.5f).SetEase(Ease.OutBack);
-		play_menu_elems [2].DOScale (init_poses_array[2], 0.3f).SetDelay (0.5f).SetEase(Ease.OutBack);
-		play_menu_elems[6].localScale = init_poses_array [6];
+		play_menu_elems [2].DOScale (init_scales[2], 0.3f).SetDelay (0.5f).SetEase(Ease.OutBack);
+		play_menu_elems[6].localScale = init_scales [6];
 	}
 
 	public void Step_4()
@@ -115,11 +114,11 @@ public class Intro_Tutor : MonoBehaviour {
 		music_border.DOKill ();
 
 		// The staggered delays bring the buttons back one after another from 0.2 s to 0.7 s.
-		play_menu_elems [1].DOScale (init_poses_array[1], 0.3f).SetDelay (0.2f).SetEase(Ease.OutBack);
-		play_menu_elems [3].DOScale (init_poses_array[3], 0.3f).SetDelay (0.35f).SetEase(Ease.OutBack);
-		play_menu_elems [4].DOScale (init_poses_array[4], 0.3f).SetDelay (0.5f).SetEase(Ease.OutBack);
-		play_menu_elems [5].DOScale (init_poses_array[5], 0.3f).SetDelay (0.7f).SetEase(Ease.OutBack);
-		play_menu_elems[0].localScale = init_poses_array [0];
+		play_menu_elems [1].DOScale (init_scales[1], 0.3f).SetDelay (0.2f).SetEase(Ease.OutBack);
+		play_menu_elems [3].DOScale (init_scales[3], 0.3f).SetDelay (0.35f).SetEase(Ease.OutBack);
+		play_menu_elems [4].DOScale (init_scales[4], 0.3f).SetDelay (0.5f).SetEase(Ease.OutBack);
+		play_menu_elems [5].DOScale (init_scales[5], 0.3f).SetDelay (0.7f).SetEase(Ease.OutBack);
+		play_menu_elems[0].localScale = init_scales [0];
 	}
 
 }

@@ -672,14 +672,14 @@ public class Modes_settings : MonoBehaviour
         // 30.3 s.
         next_mode_time = Random.Range(25f, 35f);
 
-        // p is the current mode in the switch's own numbering below.
-        int p = System.Array.IndexOf(new[] { Mode_Type.classic, Mode_Type.madness, Mode_Type.shoot, Mode_Type.barrier, Mode_Type.teleport, Mode_Type.catcher }, Game_Manager._mode);
-        int p2 = p;
+        // mode_index is the current mode in the switch's own numbering below.
+        int mode_index = System.Array.IndexOf(new[] { Mode_Type.classic, Mode_Type.madness, Mode_Type.shoot, Mode_Type.barrier, Mode_Type.teleport, Mode_Type.catcher }, Game_Manager._mode);
+        int next_index = mode_index;
 
         // The target mode is picked before the wait and always differs from the current one.
-        while (p2 == p)
+        while (next_index == mode_index)
         {
-            p2 = Random.Range(0, 5);
+            next_index = Random.Range(0, 5);
         }
 
         yield return new WaitForSeconds(next_mode_time);
@@ -725,7 +725,7 @@ public class Modes_settings : MonoBehaviour
         // The wave count restarts for each new mode.
         Game_Manager.wave_count = 0;
 
-        switch (p2)
+        switch (next_index)
         {
             case 0:
                 Classic_Mode();
