@@ -94,7 +94,7 @@ public class Skin_Item : MonoBehaviour
                 return;
         }
 
-        Audio_Manager._Play(0, 0.7f);
+        Audio_Manager._Play(Audio_types.click, 0.7f);
 
         if (is_selected)
         {
