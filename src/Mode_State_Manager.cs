@@ -179,8 +179,8 @@ public class Mode_State_Manager : MonoBehaviour
          dropdown_is_open = false;
          Hide_DropDown();
          info_score.text = (Get_Score_For_NextMode(index)).ToString();
-         info_mode_1.text = Lang_Manager.Get_UI_Text(_Settings.selected_language, ((Mode_ID)(int)_Settings.Prev_Mode_Unlock(index)).ToString(), true);
-         info_mode_2.text = Lang_Manager.Get_UI_Text(_Settings.selected_language, ((Mode_ID)(int)_Settings.Next_Mode_Unlock(index)).ToString(), true);
+         info_mode_1.text = Lang_Manager.Get_UI_Text(_Settings.selected_language, ((Mode_ID)_Settings.Prev_Mode_Unlock(index)).ToString(), true);
+         info_mode_2.text = Lang_Manager.Get_UI_Text(_Settings.selected_language, ((Mode_ID)_Settings.Next_Mode_Unlock(index)).ToString(), true);
      }
      else
      { 
