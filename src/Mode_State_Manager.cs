@@ -155,7 +155,7 @@ public class Mode_State_Manager : MonoBehaviour
     }
  void _ButtonClick(int index)
  {
-     Audio_Manager._Play(0,0.7f);
+     Audio_Manager._Play(Audio_types.click,0.7f);
      switch (index)
      {
          // The open flag flips after Show/Hide, so each call sees the state from before the click.
