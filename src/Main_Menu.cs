@@ -696,8 +696,7 @@ public class Main_Menu: MonoBehaviour {
 		// HIGH SCORE //
 		Update_Best (_Settings.selected_mode);
 		// MEDIA ANDROID//
-		string track_name = media_android.track_name;
-		Update_Music_Count (track_name);
+		Update_Music_Count (media_android.track_name);
 		if(!_Settings.Have_Music_Count()){
 			Chnage_To_Video_UI();
 		}
