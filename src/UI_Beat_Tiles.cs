@@ -130,8 +130,8 @@ public class UI_Beat_Tiles : MonoBehaviour
     int Sort_By_Distance(Transform A, Transform B)
     {
         // Squared distances give the same order without a square root.
-        Vector3 sqrLen = random_pos - A.localPosition;
-        float valA = sqrLen.sqrMagnitude;
+        Vector3 offset_a = random_pos - A.localPosition;
+        float valA = offset_a.sqrMagnitude;
         return valA.CompareTo((random_pos - B.localPosition).sqrMagnitude);
     }
 }
