@@ -155,7 +155,7 @@ public class Mode_State_Manager : MonoBehaviour
     }
  void _ButtonClick(int index)
  {
-     Audio_Manager._Play(0,0.7f);
+     Audio_Manager._Play(Audio_types.click,0.7f);
      switch (index)
      {
          // The open flag flips after Show/Hide, so each call sees the state from before the click.
@@ -179,8 +179,8 @@ public class Mode_State_Manager : MonoBehaviour
          dropdown_is_open = false;
          Hide_DropDown();
          info_score.text = (Get_Score_For_NextMode(index)).ToString();
-         info_mode_1.text = Lang_Manager.Get_UI_Text(_Settings.selected_language, ((Mode_ID)(int)_Settings.Prev_Mode_Unlock(index)).ToString(), true);
-         info_mode_2.text = Lang_Manager.Get_UI_Text(_Settings.selected_language, ((Mode_ID)(int)_Settings.Next_Mode_Unlock(index)).ToString(), true);
+         info_mode_1.text = Lang_Manager.Get_UI_Text(_Settings.selected_language, ((Mode_ID)_Settings.Prev_Mode_Unlock(index)).ToString(), true);
+         info_mode_2.text = Lang_Manager.Get_UI_Text(_Settings.selected_language, ((Mode_ID)_Settings.Next_Mode_Unlock(index)).ToString(), true);
      }
      else
      { 
