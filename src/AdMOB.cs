@@ -38,11 +38,6 @@ public class AdMOB : MonoBehaviour {
 
 	public void Create_Banner()
 	{
-		
-
-		string id_ = string.Empty;
-
-			id_ = id_Android_banner;
 
 	}
 
@@ -68,12 +63,7 @@ public class AdMOB : MonoBehaviour {
 	public void Create_Inter()
 	{
 
-		string id_ = string.Empty;
-
-
-			id_ = id_Android_inter;
-
-		AndroidAdMob.Client.Init (id_);
+		AndroidAdMob.Client.Init (id_Android_inter);
 
 		// Calling Create_Inter again adds duplicate handlers.
 		AndroidAdMob.Client.OnInterstitialLoaded += OnInterstisialsLoaded;

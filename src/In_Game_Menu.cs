@@ -136,8 +136,6 @@ public class In_Game_Menu : MonoBehaviour {
     void OnEnable()
     {
         media_android.OnComplete += new Media_Android.OnCompleteEvent(Update_Music_Counter);
-
-        string track_name = media_android.track_name;
     }
 
     void OnDisable()
@@ -289,8 +287,7 @@ public class In_Game_Menu : MonoBehaviour {
             // The best score is read per current mode, so it reflects the mode being played.
             best_p.text = Game_Center_MANAGER.Get_High_Score(Game_Manager._mode).ToString();
 
-            string track_name = media_android.track_name;
-            Update_Music_Counter(track_name);
+            Update_Music_Counter(media_android.track_name);
         }
     }
 
@@ -339,8 +336,7 @@ public class In_Game_Menu : MonoBehaviour {
 
             best_g.text = Game_Center_MANAGER.Get_High_Score(Game_Manager._mode).ToString();
 
-            string track_name = media_android.track_name;
-            Update_Music_Counter(track_name);
+            Update_Music_Counter(media_android.track_name);
 
             cont_slots.Set_State();
 

@@ -330,7 +330,6 @@ public class Spawn_Order : MonoBehaviour {
 
 	public int GET_MODE_5(int wave) {
 
-		int result = 1;
 		int x_mode = 0;
 
 		if (wave == 0) {
@@ -396,8 +395,7 @@ public class Spawn_Order : MonoBehaviour {
 
 		}
 
-		result = x_mode;
-		return result;
+		return x_mode;
 	}
 
 }
