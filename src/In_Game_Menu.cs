@@ -149,11 +149,9 @@ public class In_Game_Menu : MonoBehaviour {
 
     public void Current_Mode_Update()
     {
-        int t = (int)_Settings.Get_Selected_Mode();
-        Mode_ID tt = (Mode_ID)t;
-        string h = tt.ToString();
+        string mode_name = ((Mode_ID)_Settings.Get_Selected_Mode()).ToString();
 
-        mode.text = Lang_Manager.Get_UI_Text(_Settings.selected_language, h ,true);
+        mode.text = Lang_Manager.Get_UI_Text(_Settings.selected_language, mode_name ,true);
         mode2.text = mode.text;
     }
 

@@ -18,8 +18,8 @@ public class bomb_collider : MonoBehaviour
 		transform.parent.FindChild( "aura" ).GetComponent<Animation>().Play();
 		// The radius grows from 0 to 12 over 0.3 s, then complete_tween drops it back to 0.
 		iTween.ValueTo( gameObject, iTween.Hash(
-			 "from", ( float )0,
-			 "to",  ( float )12,
+			 "from", 0f,
+			 "to",  12f,
 			 "time", .3f,
 			 "onupdate", "update_tween",
 			 "oncomplete", "complete_tween" ));

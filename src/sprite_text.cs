@@ -40,7 +40,7 @@ public class sprite_text : MonoBehaviour {
 		float distance = 0f;
 
 		for (int i=0; i<chars.Length; i++) {
-			go = (GameObject)Instantiate (pref, Vector3.zero, Quaternion.identity) as GameObject;
+			go = Instantiate (pref, Vector3.zero, Quaternion.identity);
 			go.transform.parent = container;
 			go.transform.localPosition = Vector3.zero;
 			go.transform.Translate (distance, 0f, 0f, Space.Self);
