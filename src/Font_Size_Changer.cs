@@ -41,26 +41,26 @@ public class Font_Size_Changer : MonoBehaviour {
             text = GetComponent<Text>();
         }
 
-        RectTransform rr_1 = text.GetComponent<RectTransform>();
+        RectTransform rect = text.GetComponent<RectTransform>();
 
         float t_len = text.text.Length;
         // Clamp returns the length unchanged only when min <= length <= max; e.g. length 7 with
         // band 5..8 matches, length 9 falls through.
         if(t_len == Mathf.Clamp(t_len , font_trans[0].min , font_trans[0].max))
         {
-            rr_1.localScale = new Vector3(font_trans[0].scale , font_trans[0].scale ,1);
+            rect.localScale = new Vector3(font_trans[0].scale , font_trans[0].scale ,1);
             return;
         }
 
         if (t_len == Mathf.Clamp(t_len, font_trans[1].min, font_trans[1].max))
         {
-            rr_1.localScale = new Vector3(font_trans[1].scale, font_trans[1].scale, 1);
+            rect.localScale = new Vector3(font_trans[1].scale, font_trans[1].scale, 1);
             return;
         }
 
         if (t_len == Mathf.Clamp(t_len, font_trans[2].min, font_trans[2].max))
         {
-            rr_1.localScale = new Vector3(font_trans[2].scale, font_trans[2].scale, 1);
+            rect.localScale = new Vector3(font_trans[2].scale, font_trans[2].scale, 1);
             return;
         }
     }

@@ -314,20 +314,19 @@ public class Skin_Manager : MonoBehaviour
 	private Skin_Item Request_Random_Item()
 	{
 	
-		List<Skin_Item> unlocked = new List<Skin_Item> ();
+		List<Skin_Item> locked = new List<Skin_Item> ();
 
 		for (int i = 0; i < items.Length; i++) {
 		
-			// Despite the list's name, it collects the items that are still locked.
 			if (items [i].is_locked)
-				unlocked.Add (items [i]);
+				locked.Add (items [i]);
 		
 		}
 
-		if (unlocked.Count == 0)
+		if (locked.Count == 0)
 			return null;
 
-		return unlocked [Random.Range(0, unlocked.Count)];
+		return locked [Random.Range(0, locked.Count)];
 	
 	}
 

@@ -53,17 +53,17 @@ public class sprite_text : MonoBehaviour {
 			distance += 2f;
 		}
 
-		float _x = -10000f;
+		float max_x = -10000f;
 		float first_x = container.GetChild (0).localPosition.x;
 		foreach (Transform child in container) {
-			if (child.localPosition.x > _x) {
-				_x = child.localPosition.x;	
+			if (child.localPosition.x > max_x) {
+				max_x = child.localPosition.x;	
 			}
 		}
 		container.localPosition = new Vector3 (0f, 0f, 0f);
 		// Three digits sit at x 0, 2 and 4, so delta is 2 and centering shifts the container to
 		// -2, putting the middle digit at 0.
-		float delta = (_x - first_x) / 2f;
+		float delta = (max_x - first_x) / 2f;
 		if (centering) {
 			container.localPosition = new Vector3 (-delta, 0f, 0f);
 		}
