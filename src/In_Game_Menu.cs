@@ -232,7 +232,7 @@ public class In_Game_Menu : MonoBehaviour {
                 break;
         }
         // Plays the click sound for every button name, including unmatched ones.
-        Audio_Manager._Play(0 , 0.8f);
+        Audio_Manager._Play(Audio_types.click , 0.8f);
     }
 
     public void Update_Score_Text(int s)
