@@ -136,8 +136,6 @@ public class In_Game_Menu : MonoBehaviour {
     void OnEnable()
     {
         media_android.OnComplete += new Media_Android.OnCompleteEvent(Update_Music_Counter);
-
-        string track_name = media_android.track_name;
     }
 
     void OnDisable()
@@ -151,11 +149,9 @@ public class In_Game_Menu : MonoBehaviour {
 
     public void Current_Mode_Update()
     {
-        int t = (int)_Settings.Get_Selected_Mode();
-        Mode_ID tt = (Mode_ID)t;
-        string h = tt.ToString();
+        string mode_name = ((Mode_ID)_Settings.Get_Selected_Mode()).ToString();
 
-        mode.text = Lang_Manager.Get_UI_Text(_Settings.selected_language, h ,true);
+        mode.text = Lang_Manager.Get_UI_Text(_Settings.selected_language, mode_name ,true);
         mode2.text = mode.text;
     }
 
@@ -236,7 +232,7 @@ public class In_Game_Menu : MonoBehaviour {
                 break;
         }
         // Plays the click sound for every button name, including unmatched ones.
-        Audio_Manager._Play(0 , 0.8f);
+        Audio_Manager._Play(Audio_types.click , 0.8f);
     }
 
     public void Update_Score_Text(int s)
@@ -289,8 +285,7 @@ public class In_Game_Menu : MonoBehaviour {
             // The best score is read per current mode, so it reflects the mode being played.
             best_p.text = Game_Center_MANAGER.Get_High_Score(Game_Manager._mode).ToString();
 
-            string track_name = media_android.track_name;
-            Update_Music_Counter(track_name);
+            Update_Music_Counter(media_android.track_name);
         }
     }
 
@@ -339,8 +334,7 @@ public class In_Game_Menu : MonoBehaviour {
 
             best_g.text = Game_Center_MANAGER.Get_High_Score(Game_Manager._mode).ToString();
 
-            string track_name = media_android.track_name;
-            Update_Music_Counter(track_name);
+            Update_Music_Counter(media_android.track_name);
 
             cont_slots.Set_State();
 
