@@ -35,7 +35,7 @@ public class throw_up : MonoBehaviour
 		{
 			if ( trans.position.x < 1 )
 			{
-				max_angle_right = 3.5f;
+				max_angle_left = -3.5f;
 			}
 			Add_Force_Right();
 		}
