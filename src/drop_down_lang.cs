@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System.Collections.Generic;
 
 public class drop_down_lang : MonoBehaviour
 {
@@ -61,5 +60,4 @@ public class drop_down_lang : MonoBehaviour
                 break;         
         }
     }
-    private static Dictionary<string, int> hs;
 }
